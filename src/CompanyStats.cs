@@ -22,14 +22,13 @@ public class CompanyStats : MonoBehaviour
         "Scania"
         };
 
-        // Trailers are checked with GetTruckBought, using each name exactly as written as the key.
         string[] trailerNames = new string[]
         {
         "CurtainSide",
         "Container",
         "FoodTank",
         "CementTank",
-        "Refrigerated ",
+        "Refrigerated",
         "Woods",
         "FlatBed",
         "CarTransporter",

@@ -1,4 +1,4 @@
-using Custom;
+using static Custom;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -152,7 +152,7 @@ public class Ligtning : MonoBehaviour
             }
             ;
             
-            if (cc.mode == VehicleCameraMode.FirstPerson)
+            if (cc.mode == VehicleCameraController.CameraMode.FirstPerson)
             {
                 audio1.volume = 0.2f;
             }

@@ -1,4 +1,4 @@
-using Custom;
+using static Custom;
 using FluffyUnderware.Curvy;
 using System;
 using System.Collections.Generic;

@@ -66,7 +66,7 @@ public class OnSettingsEnable : MonoBehaviour
         // Time stays frozen until MenuEnable.Disabled ramps it back up on exit.
         Time.fixedDeltaTime = 0f;
 
-        nav.transform.Find("Panel/Profile/Panel/Balance").GetComponent<Text>().text = Prefs.Money.MoneyStr();
+        nav.transform.Find("Panel/Profile/Panel/Balance").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.Money);
         nav.transform.Find("Panel/Profile/Panel/Experience").GetComponent<Text>().text = Prefs.Level.ToString();
         nav.transform.Find("Panel/Header/Name").GetComponent<Text>().text = Prefs.Player;
         // With Xp 250 and XpToLevelUp 1000 the ring fills to 0.25. If XpToLevelUp is zero, float

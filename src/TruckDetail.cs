@@ -401,7 +401,7 @@ public class TruckDetail : MonoBehaviour
             t.gameObject.layer = layer;
         }
 
-        List<Custom.UpgradePos> list = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
+        Custom.UpgradePos[] list = type == "Top" ? Custom.TopItemsPos : type == "Middle" ? Custom.MiddleItemsPos : Custom.BottomItemsPos;
 
         foreach (Custom.UpgradePos p in list)
         {

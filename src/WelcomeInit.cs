@@ -353,6 +353,19 @@ public class WelcomeInit : MonoBehaviour
             GetComponent<PostProcessingBehaviour>().profile.bloom.enabled = false;
         }
     }
+    /// <summary>
+    /// The EnterName prompt's handler: stores the typed name, closes the prompt and runs the
+    /// automatic quality that Start leaves to it. An empty name keeps the prompt open.
+    /// </summary>
+    public void EnterName()
+    {
+        string player = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text.Trim();
+        if (player == "") return;
+        Prefs.Player = player;
+        GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = player;
+        GameObject.Find("UI/EnterName").SetActive(false);
+        SetQuality();
+    }
     private void Start()
     {
         // A guest gets the name prompt with keyboard focus, and SetQuality is not called from

@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// A player's input, one command a line, as the host passes it to the scene: a tap or a setting
+	/// on a control, the truck coming into or leaving a zone, the truck driven somewhere, time
+	/// passing; and what the screen shows at a path. Each action is followed by one frame.
+	/// </summary>
+	public static class Commands
+	{
+		public const string Help = "tap <path> | set <path> = <on/off, number or text> | enter <path> | <path> | exit <path> | <path> | hit <path> | <path> | <speed> | move <path> | <x> <y> <z> [heading] | wait <seconds> | print <path> | quit";
+
+		/// <summary>
+		/// Runs one command and writes what it shows; false once the game has quit.
+		/// </summary>
+		public static bool Run(string line, TextWriter output)
+		{
+			line = line.Trim();
+			if (line == "" || line.StartsWith("#"))
+				return true;
+			int space = line.IndexOf(' ');
+			string word = space < 0 ? line : line.Substring(0, space);
+			string[] args = (space < 0 ? "" : line.Substring(space + 1)).Split('|', '=').Select(a => a.Trim()).ToArray();
+			if (word == "quit")
+			{
+				EngineLoop.Quit();
+				return false;
+			}
+			if (word == "wait")
+			{
+				for (int frames = System.Math.Max(1, (int)System.Math.Floor(Number(args[0]) / EngineLoop.FrameTime + 1e-4)); frames > 0; frames--)
+					Frame();
+				return true;
+			}
+			GameObject target = Scene.Find(args[0]);
+			if (!target)
+			{
+				output.WriteLine(word == "help" ? Help : "nothing at " + args[0]);
+				return true;
+			}
+			if (word == "print")
+			{
+				Print(target, args[0], output);
+				return true;
+			}
+			try
+			{
+				if (!Act(word, target, args, output))
+					return true;
+			}
+			catch (System.Exception e)
+			{
+				// A handler's fault is logged and play goes on, as in Unity.
+				Debug.LogException(e);
+			}
+			Frame();
+			return true;
+		}
+
+		/// <summary>
+		/// Does what the player does; false when nothing was done (and no frame is due).
+		/// </summary>
+		static bool Act(string word, GameObject target, string[] args, TextWriter output)
+		{
+			if (word == "tap" || word == "set")
+			{
+				if (!target.activeInHierarchy || target.GetComponent<Selectable>() && !target.GetComponent<Selectable>().interactable)
+				{
+					output.WriteLine(args[0] + " can't be used now: " + Describe(target));
+					return false;
+				}
+				string value = word == "tap" ? "on" : args[1];
+				if (target.GetComponent<Button>())
+					target.GetComponent<Button>().onClick.Invoke();
+				else if (target.GetComponent<Toggle>())
+					target.GetComponent<Toggle>().isOn = value == "on" || value == "true";
+				else if (target.GetComponent<Slider>())
+					target.GetComponent<Slider>().value = Number(value);
+				else if (target.GetComponent<InputField>())
+					target.GetComponent<InputField>().text = value;
+			}
+			else if (word == "enter" || word == "exit" || word == "hit")
+			{
+				GameObject other = Scene.Find(args[1]);
+				if (word == "hit")
+					EngineLoop.Collide(target.GetComponent<Collider>(), other.GetComponent<Collider>(), new Vector3(0, 0, Number(args[2])));
+				else
+				{
+					Collider[] pair = { target.GetComponent<Collider>(), other.GetComponent<Collider>() };
+					EngineLoop.Trigger(pair[0], pair[1], word == "enter");
+					touching.RemoveAll(p => p[0] == pair[0] && p[1] == pair[1]);
+					if (word == "enter")
+						touching.Add(pair);
+				}
+			}
+			else if (word == "move")
+			{
+				float[] at = args[1].Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+				Move(target.transform, new Vector3(at[0], at[1], at[2]), at.Length > 3 ? at[3] : target.transform.eulerAngles.y);
+			}
+			else
+			{
+				output.WriteLine(Help);
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// The trigger pairs entered and not yet left: physics tells both sides OnTriggerStay each step.
+		/// </summary>
+		static readonly List<Collider[]> touching = new List<Collider[]>();
+
+		/// <summary>
+		/// One frame, then OnTriggerStay for each pair still touching.
+		/// </summary>
+		static void Frame()
+		{
+			EngineLoop.Frame();
+			touching.RemoveAll(p => !p[0] || !p[1]);
+			foreach (Collider[] pair in touching.ToArray())
+				for (int side = 0; side < 2; side++)
+				{
+					Collider own = pair[side];
+					own.gameObject.SendMessage("OnTriggerStay", pair[1 - side]);
+					if (own.attachedRigidbody && own.attachedRigidbody.gameObject != own.gameObject)
+						own.attachedRigidbody.gameObject.SendMessage("OnTriggerStay", pair[1 - side]);
+				}
+		}
+
+		static float Number(string text)
+		{
+			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// Puts the object at the place and heading; a trailer coupled to it by its joint is pulled
+		/// along, turned the same way with its hitch on the truck's.
+		/// </summary>
+		static void Move(Transform moved, Vector3 position, float heading)
+		{
+			moved.position = position;
+			moved.rotation = Quaternion.Euler(0, heading, 0);
+			foreach (ConfigurableJoint joint in Object.FindObjectsOfType<ConfigurableJoint>())
+			{
+				Transform hitch = joint.transform.Find("Static/ConnectPoint");
+				if (!joint.connectedBody || joint.connectedBody.transform != moved || !hitch || joint.GetComponent<Rigidbody>().isKinematic)
+					continue;
+				joint.transform.rotation = moved.rotation;
+				joint.transform.position += moved.TransformPoint(joint.connectedAnchor) - hitch.position;
+			}
+		}
+
+		/// <summary>
+		/// The object's state, then every text, slider, toggle, input field and partly filled image
+		/// below it.
+		/// </summary>
+		static void Print(GameObject target, string path, TextWriter output)
+		{
+			output.WriteLine(path + ": " + Describe(target));
+			PrintBelow(target.transform, "", output);
+		}
+
+		static void PrintBelow(Transform parent, string prefix, TextWriter output)
+		{
+			foreach (Transform t in parent)
+			{
+				Image image = t.GetComponent<Image>();
+				if (t.GetComponent<Text>() || t.GetComponent<Slider>() || t.GetComponent<Toggle>() || t.GetComponent<InputField>() || image && image.fillAmount < 1)
+					output.WriteLine("  " + prefix + t.name + ": " + Describe(t.gameObject));
+				PrintBelow(t, prefix + t.name + "/", output);
+			}
+		}
+
+		public static string Describe(GameObject o)
+		{
+			string state = o.activeInHierarchy ? "shown" : "hidden";
+			if (o.GetComponent<Text>())
+				return state + ", \"" + (o.GetComponent<Text>().text ?? "").Replace("\r", "").Replace("\n", "\\n") + "\"";
+			if (o.GetComponent<Slider>())
+				return state + ", value " + o.GetComponent<Slider>().value;
+			if (o.GetComponent<Toggle>())
+				return state + ", " + (o.GetComponent<Toggle>().isOn ? "on" : "off");
+			if (o.GetComponent<InputField>())
+				return state + ", input \"" + o.GetComponent<InputField>().text + "\"" + (o.GetComponent<InputField>().isFocused ? " focused" : "");
+			if (o.GetComponent<Button>())
+				return state + ", button" + (o.GetComponent<Button>().interactable ? "" : " disabled");
+			if (o.GetComponent<Image>())
+				return state + ", image " + (o.GetComponent<Image>().enabled ? "on" : "off") + ", fill " + o.GetComponent<Image>().fillAmount;
+			Vector3 p = o.transform.position;
+			string holds = string.Join(", ", o.transform.Cast<Transform>().Select(c => c.name));
+			return state + string.Format(", at ({0:0.#}, {1:0.#}, {2:0.#}) heading {3:0.#}", p.x, p.y, p.z, o.transform.eulerAngles.y) + (holds == "" ? "" : ", holds " + holds);
+		}
+	}
+}
