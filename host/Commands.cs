@@ -14,7 +14,7 @@ namespace Host
 	/// </summary>
 	public static class Commands
 	{
-		public const string Help = "tap <path> | set <path> = <on/off, number or text> | enter <path> | <path> | exit <path> | <path> | hit <path> | <path> | <speed> | move <path> | <x> <y> <z> [heading] | wait <seconds> | print <path> | quit";
+		public const string Help = "tap <path> | set <path> = <on/off, number or text> | enter <path> | <path> | exit <path> | <path> | hit <path> | <path> | <speed> | move <path> | <x> <y> <z> [heading] | drag <path> | <dx> <dy> [<dx2> <dy2>] | wait <seconds> | print <path> | quit";
 
 		/// <summary>
 		/// Runs one command and writes what it shows; false once the game has quit.
@@ -104,6 +104,8 @@ namespace Host
 				float[] at = args[1].Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
 				Move(target.transform, new Vector3(at[0], at[1], at[2]), at.Length > 3 ? at[3] : target.transform.eulerAngles.y);
 			}
+			else if (word == "drag")
+				Drag(target, args[1].Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray());
 			else
 			{
 				output.WriteLine(Help);
@@ -137,6 +139,26 @@ namespace Host
 		static float Number(string text)
 		{
 			return float.Parse(text, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// A press on the object, then one finger (two with four numbers) moved by the pixel deltas
+		/// for one frame, the mouse axes following the first finger as touch input drives them; then
+		/// the release.
+		/// </summary>
+		static void Drag(GameObject pressed, float[] by)
+		{
+			UnityEngine.EventSystems.PointerEventData pointer = new UnityEngine.EventSystems.PointerEventData();
+			pressed.GetComponent<UnityEngine.EventSystems.IPointerDownHandler>()?.OnPointerDown(pointer);
+			for (int finger = 0; finger + 1 < by.Length; finger += 2)
+				Input.touches.Add(new Touch { fingerId = finger / 2, phase = TouchPhase.Moved, deltaPosition = new Vector2(by[finger], by[finger + 1]), position = new Vector2(500 + 100 * finger + by[finger], 500 + by[finger + 1]) });
+			Input.SetAxis("Mouse X", by[0] * 0.1f);
+			Input.SetAxis("Mouse Y", by[1] * 0.1f);
+			Frame();
+			Input.touches.Clear();
+			Input.SetAxis("Mouse X", 0);
+			Input.SetAxis("Mouse Y", 0);
+			pressed.GetComponent<UnityEngine.EventSystems.IPointerUpHandler>()?.OnPointerUp(pointer);
 		}
 
 		/// <summary>

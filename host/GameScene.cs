@@ -15,7 +15,8 @@ namespace Host
 	/// <summary>
 	/// The two scenes as Unity would load them: every object the scripts find by path, tag or type,
 	/// the values the editor gives their fields, and the bindings of the buttons and toggles that a
-	/// player starts the jobs with. A scene is built inactive and then woken root by root.
+	/// player starts the jobs with. A scene is built inactive, woken root by root, and its first frame
+	/// runs (Start).
 	/// </summary>
 	public static partial class Scenes
 	{
@@ -177,6 +178,7 @@ namespace Host
 			Text(dash, "BottomBg/CurrentJob");
 			Button(dash, "Change Camera Button");
 			Button(dash, "Headlights Button");
+			Button(dash, "Wipers Button");
 			RescueTruck rescue = Add<RescueTruck>(ui, "!RescueMenu");
 			Button(dash, "Tow Button", rescue.ShowUI);
 			Text(ui, "RescueMenu/Window/Text");
@@ -206,8 +208,10 @@ namespace Host
 			menu.song = Clip("Menu", 95);
 			menu.MenuNav = menuNav;
 			GameObject[] pages = { Make(panel, "!Settings"), Make(panel, "Navigation"), Make(panel, "!Controls"), Make(panel, "!Garage") };
-			OnSettingsEnable opened = panel.AddComponent<OnSettingsEnable>();
+			// On the header, after the pages: opening the menu wakes JobList (on Navigation) before
+			// OnSettingsEnable fills the pages through it.
 			MenuChange tabs = Add<MenuChange>(panel, "Header");
+			OnSettingsEnable opened = Add<OnSettingsEnable>(panel, "Header");
 			TruckList garage = Add<TruckList>(pages[3], "Garage");
 			foreach (GameObject page in pages)
 			{

@@ -433,6 +433,7 @@ public class JobList : MonoBehaviour
 		if(tractor == null)
 		{
 			tractor = GameObject.Find("Assets").transform.Find("MenuNavigation/Tractor").transform;
+			sc = tractor.GetComponent<SplineController>();
 		}
 		// Hidden here and shown again by Update once the spline has moved it. tracPos records the
 		// position to compare against.

@@ -358,9 +358,12 @@ public class TruckList : MonoBehaviour {
 				FindObjectOfType<RCC_CarControllerV3>().transform.Find("TrafficSpawner").parent = GameObject.Find("Truck").transform;
 
 				// Destroy takes effect at the end of the frame, so this transform can still be
-				// read for the new truck's position and rotation.
+				// read for the new truck's position and rotation. It is hidden at once, so the
+				// FindObjectOfType calls below (Init.SetTruck, SetLabels, SetWipers) find only
+				// the new truck.
 				var trs = FindObjectOfType<RCC_CarControllerV3>().transform;
 				Destroy(FindObjectOfType<RCC_CarControllerV3>().gameObject);
+				trs.gameObject.SetActive(false);
 
 				GameObject truck =(GameObject) Instantiate(Resources.Load("Truck/" + Name), GameObject.Find("Truck").transform);
 				truck.name = Name;
@@ -388,6 +391,7 @@ public class TruckList : MonoBehaviour {
 						t.GetComponent<TSSimpleCar2> ().UpdateTS ();
 
 				GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = Prefs.TruckDamage;
+				GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = Prefs.Fuel;
 
 				// sharedMaterial edits change the material asset itself, so every renderer using
 				// it is affected.

@@ -355,14 +355,11 @@ public class WelcomeInit : MonoBehaviour
     }
     /// <summary>
     /// The EnterName prompt's handler: stores the typed name, closes the prompt and runs the
-    /// automatic quality that Start leaves to it. An empty name keeps the prompt open.
+    /// automatic quality that Start leaves to it.
     /// </summary>
     public void EnterName()
     {
-        string player = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text.Trim();
-        if (player == "") return;
-        Prefs.Player = player;
-        GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = player;
+        Prefs.Player = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text;
         GameObject.Find("UI/EnterName").SetActive(false);
         SetQuality();
     }

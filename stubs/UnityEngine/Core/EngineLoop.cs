@@ -253,15 +253,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>top and all below it, parents before children.</summary>
+        /// <summary>top and all below it, depth first, each parent before its children.</summary>
         internal static List<GameObject> Subtree(GameObject top)
         {
-            List<GameObject> found = new List<GameObject> { top };
-            for (int i = 0; i < found.Count; i++)
-            {
-                foreach (Transform child in found[i].transform.children) found.Add(child.gameObject);
-            }
+            List<GameObject> found = new List<GameObject>();
+            AddSubtree(top, found);
             return found;
+        }
+
+        static void AddSubtree(GameObject g, List<GameObject> found)
+        {
+            found.Add(g);
+            foreach (Transform child in g.transform.children) AddSubtree(child.gameObject, found);
         }
 
         /// <summary>The components of that type on active objects of the scene.</summary>

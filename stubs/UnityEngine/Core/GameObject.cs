@@ -159,16 +159,18 @@ namespace UnityEngine
 
         /// <summary>
         /// The active object of that name, or at that path: "A/B/C" is a C under a B under an A, A
-        /// anywhere unless the path starts with '/', which anchors A at a root.
+        /// anywhere unless the path starts with '/', which anchors A at a root. With a path only A
+        /// must be active, as in Unity: an inactive C under an active A is found when no active one is.
         /// </summary>
         public static GameObject Find(string name)
         {
             List<string> parts = new List<string>(name.Split('/'));
             parts.RemoveAll(part => part.Length == 0);
             if (parts.Count == 0) return null;
+            GameObject inactive = null;
             foreach (GameObject g in EngineLoop.objects)
             {
-                if (g.name != parts[parts.Count - 1] || !g.activeInHierarchy) continue;
+                if (g.name != parts[parts.Count - 1]) continue;
                 Transform t = g.m_Transform;
                 int i = parts.Count - 2;
                 for (; i >= 0; i--)
@@ -176,9 +178,11 @@ namespace UnityEngine
                     t = t.m_Parent;
                     if (t == null || t.gameObject.name != parts[i]) break;
                 }
-                if (i < 0 && (!name.StartsWith("/") || t.m_Parent == null)) return g;
+                if (i >= 0 || name.StartsWith("/") && t.m_Parent != null) continue;
+                if (g.activeInHierarchy) return g;
+                if (inactive == null && parts.Count > 1 && t.gameObject.activeInHierarchy) inactive = g;
             }
-            return null;
+            return inactive;
         }
 
         /// <summary>The first active object with that tag, or null.</summary>
