@@ -178,7 +178,6 @@ namespace Host
 			Text(dash, "BottomBg/CurrentJob");
 			Button(dash, "Change Camera Button");
 			Button(dash, "Headlights Button");
-			Button(dash, "Wipers Button");
 			RescueTruck rescue = Add<RescueTruck>(ui, "!RescueMenu");
 			Button(dash, "Tow Button", rescue.ShowUI);
 			Text(ui, "RescueMenu/Window/Text");

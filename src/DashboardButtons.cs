@@ -13,10 +13,6 @@ public class DashboardButtons : MonoBehaviour
         Button connect = GameObject.Find("UI/Controls").transform.Find("ConnectTrailer").GetComponent<Button>();
         connect.onClick.RemoveAllListeners();
         connect.onClick.AddListener(ConnectTrailer);
-        // Wipers Button steps WeatherTs.wiperSpeed through off, slow (1) and fast (2), the order its
-        // once-per-change flags expect.
-        WeatherTs weather = GameObject.Find("Assets/Weather").GetComponent<WeatherTs>();
-        transform.Find("Wipers Button").GetComponent<Button>().onClick.AddListener(() => { weather.wiperSpeed = (weather.wiperSpeed + 1) % 3; });
         SetButtons();
     }
 

@@ -86,13 +86,17 @@ public class WorldTests
 
 		AudioSource sound = weather.GetComponent<AudioSource>();
 		Animator animator = GameObject.Find(wiper + "Wiper1").GetComponent<Animator>();
-		Do("tap UI/DashBoard/Wipers Button", "wait 1.1");
+		// wiperSpeed is a setting of the scene's WeatherTs; nothing in the scripts changes it.
+		weather.wiperSpeed = 1;
+		Do("wait 1.1");
 		Assert.True(Shown(wiper + "Wiper1") && sound.isPlaying);
 		Assert.Equal(0.7f, animator.speed);
-		Do("tap UI/DashBoard/Wipers Button", "wait 1.1");
+		weather.wiperSpeed = 2;
+		Do("wait 1.1");
 		Assert.Equal(1, animator.speed);
 		Assert.Equal(1, sound.pitch);
-		Do("tap UI/DashBoard/Wipers Button", "wait 1.1");
+		weather.wiperSpeed = 0;
+		Do("wait 1.1");
 		Assert.False(sound.isPlaying);
 	}
 

@@ -59,7 +59,7 @@ namespace UnityEngine
             List<MonoBehaviour> behaviours = ActiveBehaviours();
             foreach (MonoBehaviour behaviour in behaviours)
             {
-                if (behaviour.running && !behaviour.destroyed && !behaviour.started)
+                if (behaviour.running && !behaviour.destroyed && !behaviour.started && !DestroyPending(behaviour.transform))
                 {
                     behaviour.started = true;
                     Send(behaviour, "Start");
@@ -302,6 +302,14 @@ namespace UnityEngine
                     StopCoroutines(behaviour, c => true);
                 }
             }
+        }
+
+        /// <summary>Whether the object or one above it waits for its Destroy: such a script gets no Start.</summary>
+        static bool DestroyPending(Transform t)
+        {
+            for (; t != null; t = t.m_Parent)
+                if (pendingDestroy.Contains(t.gameObject)) return true;
+            return false;
         }
 
         internal static void DestroyLater(Object obj)
