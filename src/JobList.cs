@@ -200,10 +200,10 @@ public class JobList : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 		trailers = transform.parent.Find("Garage/Garage").GetComponent<TruckList>().Trailers;
+		city = Prefs.CurrentCity;
 		if (Prefs.CurrentCity != "")
 		{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(false);
-			city = Prefs.CurrentCity;
 			RefreshList();
 		}else{
 			transform.Find("Jobs").transform.Find("GoToCity").gameObject.SetActive(true);
