@@ -1,4 +1,3 @@
-using System.IO;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,31 +6,16 @@ using Xunit;
 /// <summary>
 /// The cameras and the headlights (jobs 35, 36), in the host's game scene from a save of its own.
 /// </summary>
-public class CameraTests
+public class CameraTests : HostTest
 {
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
 	/// <summary>
 	/// A started session after the intro; with a job, a Container from Berlin to Bremen, hooked up.
 	/// </summary>
 	static Transform Drive(bool hooked, System.Action save = null)
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
+		NewSave();
 		if (hooked)
-		{
-			Prefs.Job.JobID = 1;
-			Prefs.Job.Name = "Container";
-			Prefs.Job.From = "Berlin";
-			Prefs.Job.To = "Bremen";
-			Prefs.Job.Km = 390;
-			Prefs.IsTrailerContacted = true;
-		}
+			SavedJob(hooked: true);
 		save?.Invoke();
 		Scenes.BuildGame();
 		Do("tap UI/StartEngine", "wait 7");
@@ -118,13 +102,7 @@ public class CameraTests
 	[Fact]
 	public void TheSmallCamerasFollowTheirRules()
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		Prefs.Job.JobID = 1;
-		Prefs.Job.Name = "Container";
-		Prefs.Job.From = "Berlin";
-		Prefs.Job.To = "Bremen";
+		SavedJob(hooked: false);
 		Prefs.LastPosition = Roads.Node(0);
 		Scenes.BuildGame();
 		Renders mirror = GameObject.Find("Truck/Renault/Chassis/Head/Interior/Mirror").AddComponent<Renders>();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using UnityStandardAssets.Utility;
@@ -11,48 +10,25 @@ using Xunit;
 /// Delivery (jobs 11 to 14), driven with the host's commands from a save holding a Container job
 /// taken in Berlin for Bremen.
 /// </summary>
-public class DeliveryTests
+public class DeliveryTests : HostTest
 {
 	const string Done = "UI/JobDone/Panel/";
 	const string Bremen = "Areas/DeliverAreas/Bremen | Truck/Renault/PlayerTraffic";
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
 
 	/// <summary>
 	/// Starts with the job: with hooked, the trailer coupled and the truck at Bremen's gate.
 	/// </summary>
 	static void Start(bool hooked, float reward = 6000)
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
+		NewSave();
 		Prefs.SetTruckBought("Container");
-		Prefs.Job.JobID = 1;
-		Prefs.Job.Name = "Container";
-		Prefs.Job.From = "Berlin";
-		Prefs.Job.To = "Bremen";
-		Prefs.Job.Km = 390;
+		SavedJob(hooked);
 		Prefs.Job.Reward = reward;
 		Prefs.Job.Time = TimeSpan.TicksPerDay;
-		Prefs.IsTrailerContacted = hooked;
 		if (hooked)
 			Prefs.LastPosition = Roads.Depot(1) + new Vector3(0, 0, 100);
 		Scenes.BuildGame();
 		Do("wait 1");
-	}
-
-	static string Text(string path)
-	{
-		return Scene.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Shown(string path)
-	{
-		return Scene.Find(path).activeInHierarchy;
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using FluffyUnderware.Curvy;
 using Host;
 using UnityEngine;
@@ -9,33 +8,16 @@ using Xunit;
 /// The driving session (jobs 1, 2, 3, 9, 10): started as the host starts it, from a save in its own
 /// PlayerPrefs file, driven with the host's commands.
 /// </summary>
-public class DrivingTests
+public class DrivingTests : HostTest
 {
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
 	/// <summary>
 	/// An empty save; with a job, the one a player took in Berlin for Bremen with a Container.
 	/// </summary>
 	static void Save(string name, bool job = false, bool hooked = false)
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "DrivingTests-" + name + ".json");
-		File.Delete(PlayerPrefs.FilePath);
+		NewSave("DrivingTests-" + name);
 		if (job)
-		{
-			Prefs.Job.JobID = 1;
-			Prefs.Job.Name = "Container";
-			Prefs.Job.From = "Berlin";
-			Prefs.Job.To = "Bremen";
-			Prefs.Job.Km = 390;
-			Prefs.Job.Reward = 4000;
-			Prefs.IsTrailerContacted = hooked;
-		}
+			SavedJob(hooked);
 	}
 
 	static Vector3 Node(int city)

@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.IO;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,42 +7,18 @@ using Xunit;
 /// The garage (jobs 15 to 19): the pause menu's Garage page in the host's game scene, used with
 /// the host's commands.
 /// </summary>
-public class GarageTests
+public class GarageTests : HostTest
 {
 	const string Page = "UI/SettingsPanel/Garage/";
 	const string Trucks = Page + "Garage/ScrollView/Viewport/Content/";
 	const string Trailers = Page + "Trailers/ScrollView/Viewport/Content/";
 	const string Custom = Page + "TruckDetail/";
 
-	public GarageTests()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
 	static void OpenGarage()
 	{
 		Scenes.BuildGame();
 		EngineLoop.Run(1);
 		Do("tap UI/Pause", "tap UI/SettingsPanel/Header/Garage");
-	}
-
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Shown(string path)
-	{
-		return Scene.Find(path).activeInHierarchy;
 	}
 
 	[Fact]

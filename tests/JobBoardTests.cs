@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using FluffyUnderware.Curvy;
 using Host;
@@ -10,23 +9,10 @@ using Xunit;
 /// The job board (jobs 4 to 8, 31 and the map tractor), driven with the host's commands from a new
 /// save: the truck in Berlin, the pause menu's job list opened.
 /// </summary>
-public class JobBoardTests
+public class JobBoardTests : HostTest
 {
 	const string Nav = "UI/SettingsPanel/Navigation/";
 	const string Rows = Nav + "Jobs/ScrollView/Viewport/Content";
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
-	static void NewSave()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-	}
 
 	/// <summary>
 	/// Starts the game in Berlin and opens the job list; with allTrailers every trailer is owned.
@@ -39,17 +25,6 @@ public class JobBoardTests
 				Prefs.SetTruckBought(trailer);
 		Scenes.BuildGame();
 		Do("wait 1", "enter Map/LoadMap/BerlinLoad | Truck/Renault", "enter Areas/Cities/Berlin | Truck/Renault", "tap UI/Pause", "tap " + Nav + "Panel/NoJob/Button");
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject o = Scene.Find(path);
-		return o && o.activeInHierarchy;
-	}
-
-	static string Text(string path)
-	{
-		return Scene.Find(path).GetComponent<Text>().text;
 	}
 
 	/// <summary>
@@ -185,7 +160,6 @@ public class JobBoardTests
 	[Fact]
 	public void TheDepotOffersTheJobListWithTheFirstJobSelected()
 	{
-		NewSave();
 		Scenes.BuildGame();
 		const string depot = "Map/Cities/Berlin/BerlinRepair/Jobs | Truck/Renault/PlayerTraffic";
 		Do("wait 1", "enter Map/LoadMap/BerlinLoad | Truck/Renault", "enter Areas/Cities/Berlin | Truck/Renault", "enter " + depot);
@@ -204,7 +178,6 @@ public class JobBoardTests
 	[Fact]
 	public void TheMapTractorRidesTheRouteAtTheJobsProgress()
 	{
-		NewSave();
 		Prefs.Job.JobID = 1;
 		Prefs.Job.Name = "CurtainSide";
 		Prefs.Job.From = "Vienna";

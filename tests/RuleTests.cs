@@ -1,21 +1,11 @@
-using System.Globalization;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The rules that need no scene: money and number texts, XP per level, city names, the orbit's
 /// angle limit. Texts use the invariant culture, as the host sets it.
 /// </summary>
-public class RuleTests
+public class RuleTests : HostTest
 {
-	public RuleTests()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-	}
-
 	[Fact]
 	public void MoneyAndNumbersAreGroupedAndZeroHasItsOwnText()
 	{

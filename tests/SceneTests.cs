@@ -1,25 +1,17 @@
-using System.IO;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Each scene starts as the host starts it, from an empty save in its own PlayerPrefs file.
+/// The game scene starts as the host starts it, from an empty save in its own PlayerPrefs file.
 /// </summary>
-public class SceneTests
+public class SceneTests : HostTest
 {
-	static void EmptySave(string name)
-	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "SceneTests-" + name + ".json");
-		File.Delete(PlayerPrefs.FilePath);
-	}
-
 	[Fact]
 	public void GameSceneStartsASession()
 	{
-		EmptySave("game");
+		NewSave("SceneTests-game");
 		Scenes.BuildGame();
 		EngineLoop.Run(3);
 
@@ -30,17 +22,5 @@ public class SceneTests
 		Assert.Equal(1f, GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount);
 		Assert.True(GameObject.Find("UI/StartEngine").activeSelf);
 		Assert.False(GameObject.Find("UI/Transition"));
-	}
-
-	[Fact]
-	public void WelcomeSceneShowsTheTruckAndAsksAGuestsName()
-	{
-		EmptySave("welcome");
-		Scenes.BuildWelcome();
-
-		Assert.True(GameObject.Find("Bg/Renault(Clone)") && GameObject.Find("Bg/Container(Clone)"));
-		Assert.Equal("游客", GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text);
-		Assert.Equal("1", GameObject.Find("UI/Header/Profile/LvlVal").GetComponent<Text>().text);
-		Assert.True(GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().isFocused);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -10,24 +9,14 @@ using Xunit;
 /// The settings and the pause menu (jobs 20 and 21) in the host's game scene, used with the host's
 /// commands.
 /// </summary>
-public class SettingsTests
+public class SettingsTests : HostTest
 {
 	const string Settings = "UI/SettingsPanel/Settings/";
 	const string Controls = "UI/SettingsPanel/Controls/";
 
 	public SettingsTests()
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "SettingsTests.json");
-		File.Delete(PlayerPrefs.FilePath);
-		PlayerPrefs.DeleteAll();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
+		NewSave("SettingsTests");
 	}
 
 	static void OpenPage(string tab)
@@ -37,7 +26,7 @@ public class SettingsTests
 		Do("tap UI/Pause", "tap UI/SettingsPanel/Header/" + tab);
 	}
 
-	static bool Shown(string path)
+	static new bool Shown(string path)
 	{
 		return Scene.Find(path).activeSelf;
 	}

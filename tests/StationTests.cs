@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.IO;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,32 +8,8 @@ using Xunit;
 /// Stations, rescue and ads (jobs 22 to 26): the game scene as the host starts it, from an empty
 /// save, driven with the host's commands.
 /// </summary>
-public class StationTests
+public class StationTests : HostTest
 {
-	public StationTests()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
-	static bool Shown(string path)
-	{
-		return Scene.Find(path).activeInHierarchy;
-	}
-
 	static float Gauge(string name)
 	{
 		return GameObject.Find("UI/DashBoard/" + name + "/Radial").GetComponent<Image>().fillAmount;
@@ -117,12 +91,7 @@ public class StationTests
 
 		// With the job's trailer hooked, both go to the route's nearest point, and a video pays.
 		EngineLoop.Reset();
-		Prefs.Job.JobID = 1;
-		Prefs.Job.Name = "Container";
-		Prefs.Job.From = "Berlin";
-		Prefs.Job.To = "Bremen";
-		Prefs.Job.Km = 390;
-		Prefs.IsTrailerContacted = true;
+		SavedJob(hooked: true);
 		Scenes.BuildGame();
 		Vector3 off = (Roads.Node(0) + Roads.Node(1)) / 2 + new Vector3(30, 0, 0);
 		Do("move Truck/Renault | " + off.x + " 0 " + off.z, "tap UI/DashBoard/Tow Button", "tap UI/RescueMenu/Window/Video", "wait 0.1");

@@ -8,21 +8,8 @@ using Xunit;
 /// <summary>
 /// Jobs 38 to 40: the welcome scene as the host builds it, driven by the host's commands.
 /// </summary>
-public class WelcomeTests
+public class WelcomeTests : HostTest
 {
-	public WelcomeTests()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-	}
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-			Commands.Run(line, System.IO.TextWriter.Null);
-	}
-
 	[Fact]
 	public void ShowsTheStrippedTruckAndTheSavedJobsTrailerWithItsPaint()
 	{
@@ -35,6 +22,9 @@ public class WelcomeTests
 		Assert.True(GameObject.Find("Bg/Container(Clone)/Wheel Models/LM").GetComponent<Animator>());
 		Assert.True(GameObject.Find("UI/Signing").GetComponent<Image>().enabled);
 		Assert.Equal("Yellow", Prefs.TruckTopColor);
+		Assert.Equal("游客", Text("UI/Header/Profile/Name"));
+		Assert.Equal("1", Text("UI/Header/Profile/LvlVal"));
+		Assert.True(GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().isFocused);
 
 		Prefs.Job.Name = "Woods";
 		Prefs.TruckTopColor = "Blue";
@@ -55,7 +45,7 @@ public class WelcomeTests
 	public void AGuestsNameIsStoredAndThePromptSkippedNextTime()
 	{
 		Scenes.BuildWelcome();
-		Run("set UI/EnterName/Bg/InputField = Li Lei", "tap UI/EnterName/Bg/Ok");
+		Do("set UI/EnterName/Bg/InputField = Li Lei", "tap UI/EnterName/Bg/Ok");
 		Assert.Equal("Li Lei", Prefs.Player);
 		Assert.False(GameObject.Find("UI/EnterName").activeSelf);
 		Assert.True(GameObject.Find("UI/Quality").activeSelf);

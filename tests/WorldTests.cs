@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.IO;
 using DigitalRuby.RainMaker;
 using Host;
 using UnityEngine;
@@ -10,41 +8,8 @@ using Xunit;
 /// The world (jobs 27 to 30, 32 to 34, 37): weather, lightning, map areas, cities, the tunnel,
 /// the ground and damage, in the game scene as the host starts it, driven with the host's commands.
 /// </summary>
-public class WorldTests
+public class WorldTests : HostTest
 {
-	public WorldTests()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string command in commands)
-			Commands.Run(command, TextWriter.Null);
-	}
-
-	static bool Shown(string path)
-	{
-		return Scene.Find(path).activeInHierarchy;
-	}
-
-	/// <summary>
-	/// A saved session with a job from Berlin to Bremen, its Container trailer hooked or parked.
-	/// </summary>
-	static void SavedJob(bool hooked)
-	{
-		Prefs.Job.JobID = 1;
-		Prefs.Job.Name = "Container";
-		Prefs.Job.From = "Berlin";
-		Prefs.Job.To = "Bremen";
-		Prefs.Job.Km = 390;
-		Prefs.Job.Reward = 4000;
-		Prefs.IsTrailerContacted = hooked;
-	}
-
 	/// <summary>
 	/// Lets the dry spell pass: the rain is on from the next second.
 	/// </summary>
