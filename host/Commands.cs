@@ -34,8 +34,7 @@ namespace Host
 			}
 			if (word == "wait")
 			{
-				for (int frames = System.Math.Max(1, (int)System.Math.Floor(Number(args[0]) / EngineLoop.FrameTime + 1e-4)); frames > 0; frames--)
-					Frame();
+				EngineLoop.Run(Number(args[0]));
 				return true;
 			}
 			GameObject target = Scene.Find(args[0]);
@@ -59,7 +58,7 @@ namespace Host
 				// A handler's fault is logged and play goes on, as in Unity.
 				Debug.LogException(e);
 			}
-			Frame();
+			EngineLoop.Frame();
 			return true;
 		}
 
@@ -91,13 +90,7 @@ namespace Host
 				if (word == "hit")
 					EngineLoop.Collide(target.GetComponent<Collider>(), other.GetComponent<Collider>(), new Vector3(0, 0, Number(args[2])));
 				else
-				{
-					Collider[] pair = { target.GetComponent<Collider>(), other.GetComponent<Collider>() };
-					EngineLoop.Trigger(pair[0], pair[1], word == "enter");
-					touching.RemoveAll(p => p[0] == pair[0] && p[1] == pair[1]);
-					if (word == "enter")
-						touching.Add(pair);
-				}
+					EngineLoop.Trigger(target.GetComponent<Collider>(), other.GetComponent<Collider>(), word == "enter");
 			}
 			else if (word == "move")
 			{
@@ -112,28 +105,6 @@ namespace Host
 				return false;
 			}
 			return true;
-		}
-
-		/// <summary>
-		/// The trigger pairs entered and not yet left: physics tells both sides OnTriggerStay each step.
-		/// </summary>
-		static readonly List<Collider[]> touching = new List<Collider[]>();
-
-		/// <summary>
-		/// One frame, then OnTriggerStay for each pair still touching.
-		/// </summary>
-		static void Frame()
-		{
-			EngineLoop.Frame();
-			touching.RemoveAll(p => !p[0] || !p[1]);
-			foreach (Collider[] pair in touching.ToArray())
-				for (int side = 0; side < 2; side++)
-				{
-					Collider own = pair[side];
-					own.gameObject.SendMessage("OnTriggerStay", pair[1 - side]);
-					if (own.attachedRigidbody && own.attachedRigidbody.gameObject != own.gameObject)
-						own.attachedRigidbody.gameObject.SendMessage("OnTriggerStay", pair[1 - side]);
-				}
 		}
 
 		static float Number(string text)
@@ -154,7 +125,7 @@ namespace Host
 				Input.touches.Add(new Touch { fingerId = finger / 2, phase = TouchPhase.Moved, deltaPosition = new Vector2(by[finger], by[finger + 1]), position = new Vector2(500 + 100 * finger + by[finger], 500 + by[finger + 1]) });
 			Input.SetAxis("Mouse X", by[0] * 0.1f);
 			Input.SetAxis("Mouse Y", by[1] * 0.1f);
-			Frame();
+			EngineLoop.Frame();
 			Input.touches.Clear();
 			Input.SetAxis("Mouse X", 0);
 			Input.SetAxis("Mouse Y", 0);

@@ -59,9 +59,7 @@ namespace Host
 		{
 			GameObject t = Prefab(name);
 			t.tag = "Player";
-			t.AddComponent<Rigidbody>();
-			t.AddComponent<RCC_CarControllerV3>();
-			t.AddComponent<TruckDamage>();
+			Make(t, "", typeof(Rigidbody), typeof(RCC_CarControllerV3), typeof(TruckDamage));
 			Box(t, "", new Vector3(2.6f, 3.8f, 7f), false);
 			Make(t, "Chassis", typeof(RCC_Chassis));
 			Renderer(t, "Chassis/Body", Material(name + "Body"));
@@ -106,9 +104,7 @@ namespace Host
 		{
 			GameObject t = Prefab(name);
 			t.tag = "Trailer";
-			t.AddComponent<Rigidbody>();
-			t.AddComponent<ConfigurableJoint>();
-			t.AddComponent<RCC_TruckTrailer>();
+			Make(t, "", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(RCC_TruckTrailer));
 			Renderer(t, "Chassis/Body", Material(name));
 			Make(t, "Chassis/Shadow");
 			Box(t, "Collider", new Vector3(2.6f, 4f, 13f), false).center = new Vector3(0, 2, 0);

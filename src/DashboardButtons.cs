@@ -42,11 +42,8 @@ public class DashboardButtons : MonoBehaviour
     /// </summary>
     public void GasService(bool isRewarded, int price)
     {
-        GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 1;
-        GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
-        Charge(isRewarded, price);
         Prefs.Fuel = 1;
-        ShowMessage("Fuel", "卡车重新装载！");
+        Serve("Fuel", "卡车重新装载！", isRewarded, price);
     }
 
     /// <summary>
@@ -55,28 +52,23 @@ public class DashboardButtons : MonoBehaviour
     /// </summary>
     public void RepairService(bool isRewarded, int price)
     {
-        GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = 1;
-        GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
-        Charge(isRewarded, price);
         Prefs.TruckDamage = 1;
-        ShowMessage("TruckDamage", "卡车修复完毕！");
+        Serve("TruckDamage", "卡车修复完毕！", isRewarded, price);
     }
 
-    void Charge(bool isRewarded, int price)
+    /// <summary>
+    /// Fills the gauge, closes the station prompt, charges price unless rewarded, and shows the
+    /// gauge's message for 3 s. The message is found through its gauge, as it is hidden between uses.
+    /// </summary>
+    void Serve(string gauge, string text, bool isRewarded, int price)
     {
+        GameObject.Find("UI/DashBoard/" + gauge + "/Radial").GetComponent<Image>().fillAmount = 1;
+        GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
         if (!isRewarded)
         {
             Prefs.Money -= price;
             Prefs.MoneySpent += price;
         }
-    }
-
-    /// <summary>
-    /// Shows the gauge's message for 3 s. The message is found through its gauge, as it is hidden
-    /// between uses.
-    /// </summary>
-    void ShowMessage(string gauge, string text)
-    {
         GameObject message = GameObject.Find("UI/DashBoard/" + gauge).transform.Find("Message").gameObject;
         message.SetActive(true);
         message.transform.Find("Image/Text").GetComponent<Text>().text = text;

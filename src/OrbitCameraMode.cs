@@ -53,15 +53,10 @@ public class OrbitCameraMode : CameraMode
         _distance = Prefs.IsTrailerContacted && GameObject.FindWithTag("Trailer") != null ? trailerDistance : 0f;
     }
 
-    public override void OnEnable(Transform self, Transform target, Vector3 targetOffset)
-    {
-        Reset(self, target, targetOffset);
-    }
-
     /// <summary>
     /// Back to straight behind the truck at the starting pitch.
     /// </summary>
-    public override void Reset(Transform self, Transform target, Vector3 targetOffset)
+    public override void OnEnable(Transform self, Transform target, Vector3 targetOffset)
     {
         x = 0f;
         y = pitch;

@@ -25,23 +25,9 @@ public class VehicleCameraController : MonoBehaviour
     global::CameraMode current;
     Transform target;
 
-    void Awake()
-    {
-        mouseOrbit.Initialize(transform);
-        firstPerson.Initialize(transform);
-    }
-
     void OnEnable()
     {
         SetCamera();
-    }
-
-    void OnDisable()
-    {
-        if (current != null && target)
-        {
-            current.OnDisable(transform, target, targetOffset);
-        }
     }
 
     /// <summary>
@@ -51,11 +37,6 @@ public class VehicleCameraController : MonoBehaviour
     /// </summary>
     public void SetCamera()
     {
-        if (current != null && target)
-        {
-            current.OnDisable(transform, target, targetOffset);
-        }
-
         Transform truck = GameObject.Find("Truck/" + Prefs.CurrentTruck).transform;
         bool inside = mode == CameraMode.FirstPerson;
         Init init = GetComponent<Init>();

@@ -45,7 +45,7 @@ namespace com.apptutti.ad
 
         public void interstitialAds()
         {
-            if (listener && listener.initialised)
+            if (isVideoAdLoaded)
                 listener.interstitialsClosed++;
         }
     }

@@ -43,9 +43,6 @@ namespace FluffyUnderware.Curvy
         public float GetNearestPointTF(Vector3 localPosition)
         {
             List<Vector3> points = Points();
-            float length = Length;
-            if (length <= 0)
-                return 0;
             float along = 0, bestAlong = 0, bestDistance = float.MaxValue;
             for (int i = 1; i < points.Count; i++)
             {
@@ -61,7 +58,7 @@ namespace FluffyUnderware.Curvy
                 }
                 along += segmentLength;
             }
-            return bestAlong / length;
+            return along > 0 ? bestAlong / along : 0;
         }
 
         /// <summary>

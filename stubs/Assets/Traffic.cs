@@ -10,18 +10,9 @@ public class TSSimpleCar2 : MonoBehaviour
     public GameObject trailer;
 
     /// <summary>
-    /// The player's vehicle this car keeps clear of.
+    /// Called after the player's truck is replaced; no car is driven here, so none keeps clear of it.
     /// </summary>
-    public Transform player;
-
-    /// <summary>
-    /// Called after the player's truck is replaced: binds the car to the new one.
-    /// </summary>
-    public void UpdateTS()
-    {
-        RCC_CarControllerV3 car = FindObjectOfType<RCC_CarControllerV3>();
-        player = car ? car.transform : null;
-    }
+    public void UpdateTS() { }
 }
 
 namespace TrafficSystem

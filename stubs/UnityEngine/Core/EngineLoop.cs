@@ -17,6 +17,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        /// <summary>The trigger pairs entered and not yet left: both sides get OnTriggerStay each frame.</summary>
+        static readonly List<Collider[]> touching = new List<Collider[]>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>
@@ -34,6 +36,7 @@ namespace UnityEngine
             objects.Clear();
             pendingDestroy.Clear();
             coroutines.Clear();
+            touching.Clear();
             Resources.Clear();
             Time.Reset();
             Input.Reset();
@@ -46,8 +49,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start for scripts not yet started, Update, the coroutines due, LateUpdate, then
-        /// the pending Destroys.
+        /// One frame: Start for scripts not yet started, Update, the coroutines due, LateUpdate, the
+        /// pending Destroys, then OnTriggerStay for each pair still touching.
         /// </summary>
         public static void Frame()
         {
@@ -88,6 +91,12 @@ namespace UnityEngine
                 pendingDestroy.Clear();
                 foreach (Object o in due) DestroyNow(o);
             }
+            touching.RemoveAll(p => !p[0] || !p[1]);
+            foreach (Collider[] pair in touching.ToArray())
+            {
+                SendToSide(pair[0], "OnTriggerStay", pair[1]);
+                SendToSide(pair[1], "OnTriggerStay", pair[0]);
+            }
         }
 
         /// <summary>As many frames as fit in that many real seconds, at least one.</summary>
@@ -106,13 +115,16 @@ namespace UnityEngine
 
         /// <summary>
         /// OnTriggerEnter (or OnTriggerExit) with b to the scripts of a's object, and of the object of
-        /// a's rigidbody when that is another; then the same with a to b's side.
+        /// a's rigidbody when that is another; then the same with a to b's side. Entered pairs get
+        /// OnTriggerStay each frame until they exit.
         /// </summary>
         public static void Trigger(Collider a, Collider b, bool enter)
         {
             string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
             SendToSide(a, message, b);
             SendToSide(b, message, a);
+            touching.RemoveAll(p => p[0] == a && p[1] == b);
+            if (enter) touching.Add(new[] { a, b });
         }
 
         /// <summary>OnCollisionEnter to both sides, each with a Collision naming the other collider.</summary>
@@ -128,20 +140,9 @@ namespace UnityEngine
         static void SendToSide(Collider collider, string message, object other)
         {
             GameObject own = collider.gameObject;
-            SendToAll(own, message, other);
+            own.SendMessage(message, other);
             Rigidbody body = collider.attachedRigidbody;
-            if (body != null && body.gameObject != own) SendToAll(body.gameObject, message, other);
-        }
-
-        /// <summary>The message to every script of an active object, switched on or not, as physics does.</summary>
-        static void SendToAll(GameObject g, string message, object argument)
-        {
-            if (!g.activeInHierarchy) return;
-            foreach (Component component in g.components.ToArray())
-            {
-                MonoBehaviour behaviour = component as MonoBehaviour;
-                if (behaviour != null && !behaviour.destroyed) Send(behaviour, message, argument);
-            }
+            if (body != null && body.gameObject != own) body.gameObject.SendMessage(message, other);
         }
 
         static List<MonoBehaviour> ActiveBehaviours()

@@ -222,7 +222,7 @@ namespace UnityEngine
         {
             if (value == null) return null;
             Type type = value.GetType();
-            if (IsPlain(type) || value is Delegate || value is MemberInfo || value is Pointer) return value;
+            if (IsPlain(type) || value is Delegate || value is MemberInfo) return value;
             object copied;
             if (!type.IsValueType && map.TryGetValue(value, out copied)) return copied;
             if (value is Object) return value;

@@ -121,19 +121,11 @@ namespace UnityEngine
                 b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
                 d = -d;
             }
-            if (d > 0.9995f) return Lerp(a, b, t);
+            if (d > 0.9995f) return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
             double theta = Math.Acos(d);
             float sa = (float)(Math.Sin((1 - t) * theta) / Math.Sin(theta));
             float sb = (float)(Math.Sin(t * theta) / Math.Sin(theta));
             return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
-        }
-
-        /// <summary>Straight interpolation the short way round, normalised; t is clamped to 0..1.</summary>
-        static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float sign = Dot(a, b) < 0 ? -1 : 1;
-            return Normalize(new Quaternion(a.x + (b.x * sign - a.x) * t, a.y + (b.y * sign - a.y) * t, a.z + (b.z * sign - a.z) * t, a.w + (b.w * sign - a.w) * t));
         }
 
         static Quaternion Normalize(Quaternion q)

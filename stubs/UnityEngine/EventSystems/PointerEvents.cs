@@ -14,9 +14,5 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public class PointerEventData
-    {
-        public int pointerId;
-        public Vector2 position;
-    }
+    public class PointerEventData { }
 }

@@ -31,7 +31,7 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -44,7 +44,7 @@ namespace UnityEngine
         internal static void Reset() { targetFrameRate = -1; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved }
 
     public struct Touch
     {

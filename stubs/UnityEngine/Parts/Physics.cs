@@ -6,11 +6,9 @@ namespace UnityEngine
     {
         public bool isKinematic;
         public Vector3 velocity;
-        private bool sleeping;
 
-        public void Sleep() { sleeping = true; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
+        public void Sleep() { }
+        public void WakeUp() { }
     }
 
     public class ConfigurableJoint : Component
@@ -21,7 +19,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         /// <summary>The nearest Rigidbody on this object or its parents.</summary>
@@ -55,7 +52,7 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-        /// Enabled colliders on active objects, triggers included, whose bounds come within radius
+        /// Colliders on active objects, triggers included, whose bounds come within radius
         /// of position.
         /// </summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -63,7 +60,6 @@ namespace UnityEngine
             var found = new System.Collections.Generic.List<Collider>();
             foreach (Collider collider in Object.FindObjectsOfType<Collider>())
             {
-                if (!collider.enabled) continue;
                 if ((collider.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius) found.Add(collider);
             }
             return found.ToArray();
@@ -75,8 +71,5 @@ namespace UnityEngine
     {
         public Vector3 relativeVelocity;
         public Collider collider;
-
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 }

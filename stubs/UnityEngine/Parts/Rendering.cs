@@ -9,9 +9,6 @@ namespace UnityEngine
         public float fieldOfView = 60;
         public float farClipPlane = 1000;
         public int cullingMask = -1;
-        /// <summary>The shader given to SetReplacementShader (null: the materials' own).</summary>
-        public Shader replacementShader;
-        public string replacementTag;
 
         /// <summary>
         /// The first enabled camera, on an active object, tagged MainCamera; null if there is none.
@@ -40,14 +37,11 @@ namespace UnityEngine
         /// <summary>Nothing is baked here; the cubemap keeps its contents.</summary>
         public bool RenderToCubemap(Cubemap cubemap) { return cubemap != null; }
 
-        public void SetReplacementShader(Shader shader, string replacementTag)
-        {
-            replacementShader = shader;
-            this.replacementTag = replacementTag;
-        }
+        /// <summary>Nothing is drawn here, so the shader is not kept.</summary>
+        public void SetReplacementShader(Shader shader, string replacementTag) { }
     }
 
-    public enum LightShadows { None, Hard, Soft }
+    public enum LightShadows { None, Hard }
 
     public class Light : Behaviour
     {
@@ -56,7 +50,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         [SerializeField] private Material[] _materials = new Material[0];
 
         /// <summary>A copy of the renderer's array; the materials themselves are shared.</summary>
@@ -151,7 +144,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0; }
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : new Color(0, 0, 0, 0); }
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
         public Vector4 GetVector(string name) { Vector4 v; return vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }

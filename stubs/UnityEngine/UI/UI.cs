@@ -59,20 +59,19 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue = 0;
         public float maxValue = 1;
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
         private float _value;
 
         /// <summary>
-        /// Kept within minValue..maxValue; a changed value calls onValueChanged with it.
+        /// Kept within 0..maxValue; a changed value calls onValueChanged with it.
         /// </summary>
         public float value
         {
             get { return _value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp(value, 0, maxValue);
                 if (_value == v) return;
                 _value = v;
                 onValueChanged.Invoke(v);
