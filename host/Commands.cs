@@ -87,6 +87,11 @@ namespace Host
 			else if (word == "enter" || word == "exit" || word == "hit")
 			{
 				GameObject other = Scene.Find(args[1]);
+				if (!other)
+				{
+					output.WriteLine("nothing at " + args[1]);
+					return false;
+				}
 				if (word == "hit")
 					EngineLoop.Collide(target.GetComponent<Collider>(), other.GetComponent<Collider>(), new Vector3(0, 0, Number(args[2])));
 				else
@@ -188,7 +193,14 @@ namespace Host
 				return state + ", image " + (o.GetComponent<Image>().enabled ? "on" : "off") + ", fill " + o.GetComponent<Image>().fillAmount;
 			Vector3 p = o.transform.position;
 			string holds = string.Join(", ", o.transform.Cast<Transform>().Select(c => c.name));
-			return state + string.Format(", at ({0:0.#}, {1:0.#}, {2:0.#}) heading {3:0.#}", p.x, p.y, p.z, o.transform.eulerAngles.y) + (holds == "" ? "" : ", holds " + holds);
+			string plays = "";
+			if (o.GetComponent<Animator>())
+				plays += ", animator speed " + o.GetComponent<Animator>().speed;
+			if (o.GetComponent<TOD_Sky>())
+				plays += ", sky clock " + new System.TimeSpan(o.GetComponent<TOD_Sky>().Cycle.Ticks).ToString(@"hh\:mm\:ss");
+			if (o.GetComponent<AudioSource>())
+				plays += ", sound " + (o.GetComponent<AudioSource>().isPlaying ? "playing" : "stopped") + " at pitch " + o.GetComponent<AudioSource>().pitch;
+			return state + string.Format(", at ({0:0.#}, {1:0.#}, {2:0.#}) heading {3:0.#}", p.x, p.y, p.z, o.transform.eulerAngles.y) + plays + (holds == "" ? "" : ", holds " + holds);
 		}
 	}
 }

@@ -67,12 +67,18 @@ namespace Host
 			// Sky, rain and lightning, weather, ads, the pause menu's map, the garage preview, cameras, water.
 			Add<TOD_Sky>(assets, "Sky Dome");
 			Make(assets, "Sky Dome/Light", typeof(Light));
-			Make(assets, "Sky Dome/!Lightning/1");
-			Make(assets, "Sky Dome/Lightning/2");
+			// The bolts and the flash light are off between strikes; the fog is a road scene's, ended 1500 off.
+			Make(assets, "Sky Dome/!Lightning/!1");
+			Make(assets, "Sky Dome/Lightning/!2");
 			Make(assets, "!Rain", typeof(RainScript));
-			Make(assets, "Rain/!Ligtning", typeof(Light), typeof(Ligtning)).GetComponent<Ligtning>().strikeSound = new[] { Clip("Thunder1", 6), Clip("Thunder2", 8) };
+			GameObject ligtning = Make(assets, "Rain/!Ligtning", typeof(Light), typeof(Ligtning));
+			ligtning.GetComponent<Light>().enabled = false;
+			ligtning.GetComponent<Ligtning>().strikeSound = new[] { Clip("Thunder1", 6), Clip("Thunder2", 8) };
+			RenderSettings.fog = true;
+			RenderSettings.fogEndDistance = 1500;
 			Make(assets, "Weather", typeof(AudioSource), typeof(WeatherTs)).GetComponent<WeatherTs>().RoadMaterials = new[] { Material("Road"), Material("Highway") };
 			assets.transform.Find("Weather").GetComponent<AudioSource>().clip = Clip("Wipers", 1.5f);
+			assets.transform.Find("Weather").GetComponent<AudioSource>().loop = true;
 			Make(assets, "Ads/!Interstitial", typeof(InterstitialAdManager));
 			Make(assets, "Ads/!Banner");
 			Make(assets, "Ads/!RewardedVideo", typeof(RewardedAdsManager));
@@ -93,7 +99,8 @@ namespace Host
 			view.transform.rotation = Quaternion.Euler(90, 0, 0);
 			Make(view, "NavCam/MenuNavCam", typeof(Camera), typeof(MenuNavigationCamera)).GetComponent<MenuNavigationCamera>().bcolor = new Color(0.8f, 0.8f, 0.8f, 1);
 			Make(assets, "!TruckDetail/Camera", typeof(Camera), typeof(MouseOrbit)).transform.localPosition = new Vector3(0, 2, -9);
-			Make(assets, "NavCamera", typeof(Camera), typeof(NavigationCamera));
+			// NavigationCamera renders its camera by hand, so the engine does not render it too.
+			Make(assets, "NavCamera", typeof(Camera), typeof(NavigationCamera)).GetComponent<Camera>().enabled = false;
 			Material water = Material("Water");
 			water.SetVector("WaveSpeed", new Vector4(19, 9, -16, -7));
 			water.SetFloat("_WaveScale", 0.063f);
@@ -178,6 +185,7 @@ namespace Host
 			Text(dash, "BottomBg/CurrentJob");
 			Button(dash, "Change Camera Button");
 			Button(dash, "Headlights Button");
+			Button(dash, "Wipers Button");
 			RescueTruck rescue = Add<RescueTruck>(ui, "!RescueMenu");
 			Button(dash, "Tow Button", rescue.ShowUI);
 			Text(ui, "RescueMenu/Window/Text");

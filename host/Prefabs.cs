@@ -25,6 +25,24 @@ namespace Host
 		/// </summary>
 		public static Material Grass;
 
+		/// <summary>
+		/// A wiper's sweep: one 1.5 s clip, as long as the wiper sound, whose events call
+		/// WiperAnim.StartFrame at its start and EndFrame at its end.
+		/// </summary>
+		static readonly RuntimeAnimatorController WiperSweep = new RuntimeAnimatorController
+		{
+			name = "Wiper",
+			animationClips = new[]
+			{
+				new AnimationClip
+				{
+					name = "Sweep",
+					length = 1.5f,
+					events = new[] { new AnimationEvent { time = 0, functionName = "StartFrame" }, new AnimationEvent { time = 1.5f, functionName = "EndFrame" } }
+				}
+			}
+		};
+
 		public static void Load()
 		{
 			string[] layers = { "PlayerBlock", "World", "Road", "Props", "Buildings", "Tree", "FarPlane", "Upgrade" };
@@ -74,9 +92,10 @@ namespace Host
 			Material drops = Material("RainDrops");
 			Renderer(t, "Chassis/Head/Interior/Wiper/!Rain", drops);
 			Renderer(t, "Chassis/Head/Interior/Wiper/!Rain2", drops);
-			Make(t, "Chassis/Head/Interior/Wiper/!Wiper1", typeof(Animator), typeof(WiperAnim));
-			Make(t, "Chassis/Head/Interior/Wiper/!Wiper2", typeof(Animator), typeof(WiperAnim));
-			Make(t, "Chassis/Head/Interior/Mirror", typeof(Camera), typeof(MirrorCamera));
+			foreach (string wiper in new[] { "Wiper1", "Wiper2" })
+				Make(t, "Chassis/Head/Interior/Wiper/!" + wiper, typeof(Animator), typeof(WiperAnim)).GetComponent<Animator>().runtimeAnimatorController = WiperSweep;
+			// MirrorCamera renders its camera by hand, so the engine does not render it too.
+			Make(t, "Chassis/Head/Interior/Mirror", typeof(Camera), typeof(MirrorCamera)).GetComponent<Camera>().enabled = false;
 			Make(t, "Chassis/Head/Upgrade/Top");
 			Make(t, "Chassis/Upgrade/Middle");
 			Make(t, "Chassis/Upgrade/Bottom");

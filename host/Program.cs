@@ -11,6 +11,7 @@ namespace Host
 	/// commands read from standard input (see Commands) frame by frame. With no input it lets three
 	/// seconds pass and prints what the screen shows. PlayerPrefs live in one file between runs: the
 	/// option --prefs FILE, else the variable TRUCKGAME_PREFS, else a file in the user's data folder.
+	/// The option --no-ads plays a device with no ad fill: no video loads and no interstitial comes.
 	/// </summary>
 	public static class Program
 	{
@@ -19,6 +20,7 @@ namespace Host
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Console.OutputEncoding = Encoding.UTF8;
 			bool welcome = Array.IndexOf(args, "welcome") >= 0;
+			com.apptutti.ad.APPTUTTiAds.NoFill = Array.IndexOf(args, "--no-ads") >= 0;
 			int option = Array.IndexOf(args, "--prefs");
 			string prefs = option >= 0 && option + 1 < args.Length ? args[option + 1]
 				: Environment.GetEnvironmentVariable("TRUCKGAME_PREFS")

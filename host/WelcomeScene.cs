@@ -16,7 +16,10 @@ namespace Host
 		{
 			Begin();
 			GameObject bg = Root("Bg"), ui = Root("UI"), camera = Root("Main Camera");
-			Make(bg, "RenderCam", typeof(Camera)).transform.position = new Vector3(-6, 2, -8);
+			// WelcomeInit renders this camera by hand, so the engine does not render it too.
+			GameObject renderCam = Make(bg, "RenderCam", typeof(Camera));
+			renderCam.transform.position = new Vector3(-6, 2, -8);
+			renderCam.GetComponent<Camera>().enabled = false;
 
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();

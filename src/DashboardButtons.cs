@@ -17,9 +17,9 @@ public class DashboardButtons : MonoBehaviour
     }
 
     /// <summary>
-    /// Headlights Button toggles the Chassis/Lights of the truck now driven, and Change Camera
-    /// Button switches the camera mode. The old listeners go first, so no button still reaches a
-    /// truck that has been swapped out.
+    /// Headlights Button toggles the Chassis/Lights of the truck now driven, Change Camera Button
+    /// switches the camera mode, and Wipers Button steps WeatherTs.wiperSpeed 0 -> 1 -> 2 -> 0. The
+    /// old listeners go first, so no button still reaches a truck that has been swapped out.
     /// </summary>
     public void SetButtons()
     {
@@ -34,6 +34,11 @@ public class DashboardButtons : MonoBehaviour
         Button changeCamera = dashboard.Find("Change Camera Button").GetComponent<Button>();
         changeCamera.onClick.RemoveAllListeners();
         changeCamera.onClick.AddListener(() => { vcc.ChangeCamera(); });
+
+        WeatherTs weather = FindObjectOfType<WeatherTs>();
+        Button wipers = dashboard.Find("Wipers Button").GetComponent<Button>();
+        wipers.onClick.RemoveAllListeners();
+        wipers.onClick.AddListener(() => { weather.wiperSpeed = (weather.wiperSpeed + 1) % 3; });
     }
 
     /// <summary>

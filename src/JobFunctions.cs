@@ -292,10 +292,16 @@ public class JobFunctions : MonoBehaviour
         Resources.UnloadUnusedAssets();
         gameObject.SetActive(false);
 
-        // The interstitial shows only when the reward wasn't doubled and Prefs.member is set.
+        // The interstitial shows only when the reward wasn't doubled and Prefs.member is set; its
+        // close brings time back. Without it, time comes back here from TimeStop's 2%.
         if (!doubled && Prefs.member)
         {
             GameObject.Find("Assets/Ads").transform.Find("Interstitial").GetComponent<InterstitialAdManager>().ShowAd(false);
+        }
+        else
+        {
+            Time.timeScale = 1;
+            Time.fixedDeltaTime = RCC_Settings.instance.fixedTimeStep;
         }
 
         // This is reset so the next job's panel starts undoubled.

@@ -354,12 +354,21 @@ public class WelcomeInit : MonoBehaviour
         }
     }
     /// <summary>
-    /// The EnterName prompt's handler: stores the typed name, closes the prompt and runs the
-    /// automatic quality that Start leaves to it.
+    /// The EnterName prompt's handler: stores the typed name and shows it, closes the prompt and
+    /// runs the automatic quality that Start leaves to it. A blank field stores nothing and keeps
+    /// the prompt open with the field focused.
     /// </summary>
     public void EnterName()
     {
-        Prefs.Player = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>().text;
+        InputField field = GameObject.Find("UI/EnterName/Bg/InputField").GetComponent<InputField>();
+        if (field.text.Trim() == "")
+        {
+            field.Select();
+            field.ActivateInputField();
+            return;
+        }
+        Prefs.Player = field.text;
+        GameObject.Find("UI/Header/Profile/Name").GetComponent<Text>().text = Prefs.Player;
         GameObject.Find("UI/EnterName").SetActive(false);
         SetQuality();
     }

@@ -123,17 +123,17 @@ public class CameraTests : HostTest
 		Vector4 offset = GameObject.Find("Assets/Water").GetComponent<Renderer>().sharedMaterial.GetVector("_WaveOffset");
 		Assert.Equal(Mathf.Repeat(19 * Time.time / 20 * 0.063f, 1), offset.x, 3);
 
-		// The pause menu: the map's camera has no fog and its own ambient light only while it renders;
+		// The pause menu: the map's camera renders each frame, with no fog and its own ambient light only then;
 		// the map pans and pinch-zooms within SetOrbit's limits while pressed; the garage preview turns.
-		RenderSettings.fog = true;
-		Do("tap UI/Pause");
 		Camera menuCam = GameObject.Find("Assets/MenuNavigation/View/NavCam/MenuNavCam").GetComponent<Camera>();
 		Renders menu = menuCam.gameObject.AddComponent<Renders>();
-		menuCam.Render();
+		Color ambient = RenderSettings.ambientLight;
+		Do("tap UI/Pause", "wait 0.5");
+		Assert.Equal(31, menu.count);
 		Assert.False(menu.fog);
 		Assert.Equal(menuCam.GetComponent<MenuNavigationCamera>().bcolor, menu.ambient);
 		Assert.True(RenderSettings.fog);
-		Assert.NotEqual(menu.ambient, RenderSettings.ambientLight);
+		Assert.Equal(ambient, RenderSettings.ambientLight);
 		Transform navCam = menuCam.transform.parent;
 		float x = navCam.localPosition.x;
 		Do("drag UI/SettingsPanel/Navigation/Nav/RawImage | 10 0");
@@ -148,13 +148,5 @@ public class CameraTests : HostTest
 		Do("drag UI | 10 -500");
 		Assert.Equal(80, preview.eulerAngles.x, 1);
 		Assert.Equal(24, preview.eulerAngles.y, 1);
-
-		// A wiper told off runs to the end of its cycle.
-		GameObject wiper = truck.Find("Chassis/Head/Interior/Wiper/Wiper1").gameObject;
-		wiper.SetActive(true);
-		wiper.GetComponent<WiperAnim>().off();
-		Assert.True(wiper.activeSelf);
-		wiper.SendMessage("EndFrame");
-		Assert.False(wiper.activeSelf);
 	}
 }

@@ -111,9 +111,9 @@ public class DeliveryTests : HostTest
 		Assert.Equal(money + 6000, Prefs.Money);
 		Assert.Equal("加倍", Text(Done + "Double/Text"));
 		Assert.False(GameObject.Find(Done + "Double").GetComponent<Button>().interactable);
-		GameObject.Find(Done + "Continue").GetComponent<Button>().onClick.Invoke();
-		Assert.Equal(0.02f, Time.timeScale);
-		Do("wait 0.1");
+		Do("tap " + Done + "Continue");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(RCC_Settings.instance.fixedTimeStep, Time.fixedDeltaTime);
 		Assert.False(GameObject.FindWithTag("Trailer") || Shown("UI/JobDone"));
 
 		Start(hooked: true);

@@ -17,11 +17,12 @@ public abstract class HostTest
 
 	/// <summary>
 	/// A fresh engine and an empty save, in memory or, with file, in that PlayerPrefs file of the
-	/// temp folder; texts in the invariant culture, as the host sets it.
+	/// temp folder; ads filled and texts in the invariant culture, as the host sets them by default.
 	/// </summary>
 	protected static void NewSave(string file = null)
 	{
 		EngineLoop.Reset();
+		com.apptutti.ad.APPTUTTiAds.NoFill = false;
 		PlayerPrefs.FilePath = file == null ? null : Path.Combine(Path.GetTempPath(), file + ".json");
 		if (file != null)
 			File.Delete(PlayerPrefs.FilePath);

@@ -1,4 +1,4 @@
-using System;
+using com.apptutti.ad;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -105,23 +105,30 @@ public class StationTests : HostTest
 	}
 
 	[Fact]
-	public void WithoutAdsTheVideoButtonIsRelabelledAndDisabled()
+	public void WithNoAdFillVideosFailWithoutRewardAndTheLoadingScreenWaitsForContinue()
 	{
+		APPTUTTiAds.NoFill = true;
 		Scenes.BuildGame();
-		// The ad service's scene object gone: no video is loaded, as before the ads start.
-		UnityEngine.Object.Destroy(GameObject.Find("APPTUTTiAds"));
-		Do("hit Truck/Renault | Map/North/Road | 100");
-		AtStation("Repair");
-		Do("tap UI/RepairGas/Bg/Watch");
-		Assert.Equal("广告加载失败", Text("UI/RepairGas/Bg/Watch/Text"));
-		Assert.False(GameObject.Find("UI/RepairGas/Bg/Watch").GetComponent<Button>().interactable);
-		Assert.Equal(0.5f, Prefs.TruckDamage);
-
-		Do("tap UI/DashBoard/Tow Button", "tap UI/RescueMenu/Window/Video");
+		Vector3 at = GameObject.Find("Truck/Renault").transform.position;
+		Do("tap UI/DashBoard/Tow Button");
+		GameObject.Find("UI/RescueMenu/Window/Video").GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("广告加载失败", Text("UI/RescueMenu/Window/Video/Text"));
-		GameObject.Find("Assets/Ads/RewardedVideo").GetComponent<RewardedAdsManager>().OnAdFailedToLoad(null, EventArgs.Empty);
+		Do("wait 0.1");
 		Assert.Equal("Video Error", Text("UI/RescueMenu/Window/Video/Text"));
 		Assert.False(GameObject.Find("UI/RescueMenu/Window/Video").GetComponent<Button>().interactable);
+		Assert.Equal(at, GameObject.Find("Truck/Renault").transform.position);
+		Assert.Equal(10000, Prefs.Money);
+
+		// No interstitial comes: the loading screen offers Continue, which eases time back.
+		Do("tap UI/RescueMenu/Window/No", "hit Truck/Renault | Map/North/Road | 100", "enter Map/LoadMap/BerlinLoad | Truck/Renault", "wait 2.1");
+		Assert.True(Shown("UI/LoadingMap/Continue"));
+		Assert.Equal(0, Time.timeScale);
+		Do("tap UI/LoadingMap/Continue", "wait 6");
+		Assert.Equal(1, Time.timeScale);
+
+		Do("enter Map/Cities/Berlin/BerlinRepair/Repair | Truck/Renault/PlayerTraffic", "tap UI/RepairGas/Bg/Watch", "wait 0.1");
+		Assert.Equal("Video Error", Text("UI/RepairGas/Bg/Watch/Text"));
+		Assert.Equal(0.5f, Prefs.TruckDamage);
 	}
 
 	[Fact]

@@ -45,8 +45,12 @@ public class WelcomeTests : HostTest
 	public void AGuestsNameIsStoredAndThePromptSkippedNextTime()
 	{
 		Scenes.BuildWelcome();
+		Do("set UI/EnterName/Bg/InputField =  ", "tap UI/EnterName/Bg/Ok");
+		Assert.Equal("Guest", Prefs.Player);
+		Assert.True(Shown("UI/EnterName") && !Shown("UI/Quality"));
 		Do("set UI/EnterName/Bg/InputField = Li Lei", "tap UI/EnterName/Bg/Ok");
 		Assert.Equal("Li Lei", Prefs.Player);
+		Assert.Equal("Li Lei", Text("UI/Header/Profile/Name"));
 		Assert.False(GameObject.Find("UI/EnterName").activeSelf);
 		Assert.True(GameObject.Find("UI/Quality").activeSelf);
 

@@ -49,20 +49,25 @@ public class WorldTests : HostTest
 		Assert.Equal(0.7f, road.GetFloat("_GlossMapScale"));
 		Assert.Equal(0.5f, road.GetFloat("_OcclusionStrength"));
 
+		// The Wipers Button steps the speed 0, 1, 2, 0; WeatherTs applies it on its next tick, and a
+		// wiper told off hides at the end of its sweep (the clip's EndFrame event).
 		AudioSource sound = weather.GetComponent<AudioSource>();
 		Animator animator = GameObject.Find(wiper + "Wiper1").GetComponent<Animator>();
-		// wiperSpeed is a setting of the scene's WeatherTs; nothing in the scripts changes it.
-		weather.wiperSpeed = 1;
 		Do("wait 1.1");
-		Assert.True(Shown(wiper + "Wiper1") && sound.isPlaying);
+		Assert.False(Shown(wiper + "Wiper1") || sound.isPlaying);
+		Do("tap UI/DashBoard/Wipers Button", "wait 1.1");
+		Assert.True(Shown(wiper + "Wiper1") && Shown(wiper + "Wiper2") && sound.isPlaying);
 		Assert.Equal(0.7f, animator.speed);
-		weather.wiperSpeed = 2;
-		Do("wait 1.1");
+		Assert.Equal(0.7f, sound.pitch);
+		Do("tap UI/DashBoard/Wipers Button", "wait 1.1");
 		Assert.Equal(1, animator.speed);
 		Assert.Equal(1, sound.pitch);
-		weather.wiperSpeed = 0;
-		Do("wait 1.1");
-		Assert.False(sound.isPlaying);
+		Do("tap UI/DashBoard/Wipers Button");
+		while (sound.isPlaying)
+			EngineLoop.Frame();
+		Assert.True(Shown(wiper + "Wiper1"));
+		Do("wait 1.5");
+		Assert.False(Shown(wiper + "Wiper1") || Shown(wiper + "Wiper2"));
 	}
 
 	[Fact]
@@ -75,10 +80,14 @@ public class WorldTests : HostTest
 		ligtning.nextStrike = 46;
 		StartRain();
 		Do("tap UI/DashBoard/Change Camera Button");
-		for (int frame = 0; frame < 60 * 45 && !ligtning.striking; frame++)
-			EngineLoop.Frame();
-		Assert.True(ligtning.striking);
+		// Until the first strike, the light and the bolts are off.
 		Light light = ligtning.GetComponent<Light>();
+		for (int frame = 0; frame < 60 * 45 && !ligtning.striking; frame++)
+		{
+			Assert.False(light.enabled || Shown("Assets/Sky Dome/Lightning/1") || Shown("Assets/Sky Dome/Lightning/2"));
+			EngineLoop.Frame();
+		}
+		Assert.True(ligtning.striking);
 		int lit = 0, bolts = 0;
 		for (int frame = 0; frame < 30; frame++)
 		{

@@ -1,8 +1,11 @@
 // Stand-in for the ad service SDK (com.apptutti.ad): there is no ad network here. Before init()
 // nothing is loaded. After init() a video is always reported loaded and, once requested, watched to
-// the end; an interstitial, once requested, is reported closed. Like a service's callbacks, the
-// results come on the next frame, through the listener object that setlistener() puts in the scene:
-// it reaches the scene's RewardedAdsManager.RewardUser and InterstitialAdManager.OnAdClosed.
+// the end; an interstitial, once requested, is reported closed. With NoFill (the host's --no-ads)
+// init() loads nothing: a requested video fails and an interstitial never comes. Like a service's
+// callbacks, the results come on the next frame, through the listener object that setlistener()
+// puts in the scene: it reaches the scene's RewardedAdsManager.RewardUser or OnAdFailedToLoad, and
+// InterstitialAdManager.OnAdClosed.
+using System;
 using UnityEngine;
 
 namespace com.apptutti.ad
@@ -10,6 +13,9 @@ namespace com.apptutti.ad
     public class APPTUTTiAds
     {
         static APPTUTTiAds instance;
+
+        /// <summary>Stand-in only: a device with no ad fill, where init() leaves every ad unloaded.</summary>
+        public static bool NoFill;
 
         public static APPTUTTiAds getInstance()
         {
@@ -34,13 +40,15 @@ namespace com.apptutti.ad
         public void init()
         {
             if (listener)
-                listener.initialised = true;
+                listener.initialised = !NoFill;
         }
 
         public void videoAds()
         {
             if (isVideoAdLoaded)
                 listener.videosWatched++;
+            else if (listener)
+                listener.videosFailed++;
         }
 
         public void interstitialAds()
@@ -58,6 +66,7 @@ namespace com.apptutti.ad
     {
         internal bool initialised;
         internal int videosWatched;
+        internal int videosFailed;
         internal int interstitialsClosed;
 
         void Update()
@@ -67,6 +76,12 @@ namespace com.apptutti.ad
                 RewardedAdsManager rewarded = FindObjectOfType<RewardedAdsManager>();
                 if (rewarded)
                     rewarded.RewardUser();
+            }
+            for (; videosFailed > 0; videosFailed--)
+            {
+                RewardedAdsManager rewarded = FindObjectOfType<RewardedAdsManager>();
+                if (rewarded)
+                    rewarded.OnAdFailedToLoad(this, EventArgs.Empty);
             }
             for (; interstitialsClosed > 0; interstitialsClosed--)
             {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -49,8 +50,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start for scripts not yet started, Update, the coroutines due, LateUpdate, the
-        /// pending Destroys, then OnTriggerStay for each pair still touching.
+        /// One frame: Start for scripts not yet started, Update, the coroutines due, the Animators,
+        /// LateUpdate, a render of each enabled camera, the pending Destroys, then OnTriggerStay for
+        /// each pair still touching.
         /// </summary>
         public static void Frame()
         {
@@ -81,9 +83,19 @@ namespace UnityEngine
                 }
             }
             coroutines.RemoveAll(c => c.done);
+            foreach (GameObject g in objects.ToArray())
+            {
+                foreach (Animator animator in g.components.OfType<Animator>().ToArray()) animator.Play(Time.deltaTime);
+            }
             foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (behaviour.running && !behaviour.destroyed && behaviour.started) Send(behaviour, "LateUpdate");
+            }
+            foreach (GameObject g in objects.ToArray())
+            {
+                if (!g.engineActive) continue;
+                foreach (Camera camera in g.components.OfType<Camera>().ToArray())
+                    if (camera.enabled) camera.Render();
             }
             while (pendingDestroy.Count > 0)
             {
@@ -99,10 +111,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>As many frames as fit in that many real seconds, at least one.</summary>
+        /// <summary>
+        /// As many frames as fit in that many real seconds, at least one. The count is taken in
+        /// double precision with a tolerance of a millionth, so 30 s at 1/60 s are 1800 frames.
+        /// </summary>
         public static void Run(float seconds)
         {
-            int frames = Math.Max(1, (int)Math.Floor(seconds / FrameTime + 1e-4));
+            double exact = (double)seconds / FrameTime;
+            int frames = Math.Max(1, (int)Math.Floor(exact + 1e-6 * Math.Max(1, exact)));
             for (int i = 0; i < frames; i++) Frame();
         }
 

@@ -56,12 +56,14 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(stored, options));
         }
 
-        /// <summary>Replaces the values in memory with those in FilePath (none when it is missing).</summary>
+        /// <summary>Replaces the values in memory with those in FilePath (none when it is missing or empty).</summary>
         public static void Load()
         {
             values.Clear();
             if (FilePath == null || !File.Exists(FilePath)) return;
-            Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(FilePath), options);
+            string text = File.ReadAllText(FilePath);
+            if (text.Trim() == "") return;
+            Stored stored = JsonSerializer.Deserialize<Stored>(text, options);
             foreach (KeyValuePair<string, int> pair in stored.Ints) values[pair.Key] = pair.Value;
             foreach (KeyValuePair<string, float> pair in stored.Floats) values[pair.Key] = pair.Value;
             foreach (KeyValuePair<string, string> pair in stored.Strings) values[pair.Key] = pair.Value;
