@@ -77,8 +77,9 @@ namespace Host
 			RenderSettings.fog = true;
 			RenderSettings.fogEndDistance = 1500;
 			Make(assets, "Weather", typeof(AudioSource), typeof(WeatherTs)).GetComponent<WeatherTs>().RoadMaterials = new[] { Material("Road"), Material("Highway") };
-			assets.transform.Find("Weather").GetComponent<AudioSource>().clip = Clip("Wipers", 1.5f);
-			assets.transform.Find("Weather").GetComponent<AudioSource>().loop = true;
+			AudioSource wiperSound = assets.transform.Find("Weather").GetComponent<AudioSource>();
+			wiperSound.clip = Clip("Wipers", 1.5f);
+			wiperSound.loop = true;
 			Make(assets, "Ads/!Interstitial", typeof(InterstitialAdManager));
 			Make(assets, "Ads/!Banner");
 			Make(assets, "Ads/!RewardedVideo", typeof(RewardedAdsManager));
