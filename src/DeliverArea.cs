@@ -12,9 +12,9 @@ public class DeliverArea : MonoBehaviour
 {
     private void OnTriggerEnter(Collider collider)
     {
-        // Assumes every entering collider has a parent transform. Only the Player-tagged vehicle
-        // with an RCC_CarControllerV3 above it passes.
-        if (collider.transform.parent.tag == "Player")
+        // Only a collider under the Player-tagged vehicle with an RCC_CarControllerV3 above it
+        // passes; a root collider has no parent and is ignored.
+        if (collider.transform.parent != null && collider.transform.parent.tag == "Player")
             if (collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
             {
                 // The guide arrow is hidden on entering any zone, not only the destination.
@@ -37,7 +37,7 @@ public class DeliverArea : MonoBehaviour
 
     private void OnTriggerExit(Collider collider)
     {
-        if (collider.transform.parent.tag == "Player")
+        if (collider.transform.parent != null && collider.transform.parent.tag == "Player")
             if (collider.transform.GetComponentInParent<RCC_CarControllerV3>() != null)
             {
                 // Leaving the pickup zone without a coupled trailer points the arrow from the

@@ -73,6 +73,10 @@ public class Init : MonoBehaviour
     /// </summary>
     bool _calculatePerc;
     /// <summary>
+    /// The running CalculateLeftLength loop, kept so FinishJob stops that one.
+    /// </summary>
+    IEnumerator _leftLength;
+    /// <summary>
     /// Job distance in kilometres (Prefs.Job.Km), scaled by the progress percentage to produce the
     /// "KM" readout.
     /// </summary>
@@ -280,20 +284,20 @@ public class Init : MonoBehaviour
         RenderCubeMap();
 
         // All remaining start-up steps share one try block, so an exception in any of them ends
-        // the rest of the block without any message.
+        // the rest of the block; it is logged.
         try
         {
             string grass = Prefs.Grass;
 
             // Turns off the map sections that Awake switched on; when the grass setting is "Off",
-            // each section's Grass child is also disabled.
+            // each section's Grass child, where it has one, is also disabled.
             foreach (Transform t in GameObject.Find("Map").transform)
             {
                 if (t.name != "Cities" && t.name != "LoadMap")
                 {
                     t.gameObject.SetActive(false);
 
-                    if (grass == "Off")
+                    if (grass == "Off" && t.Find("Grass"))
                     {
                         t.Find("Grass").gameObject.SetActive(false);
                     }
@@ -346,8 +350,9 @@ public class Init : MonoBehaviour
             GameObject.Find("Assets/Ads").transform.Find("RewardedVideo").gameObject.SetActive(true);
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
@@ -653,7 +658,7 @@ public class Init : MonoBehaviour
 
             if (!setActive)
             {
-                GameObject.Find("NavigationPath").SetActive(false);
+                navpaths.SetActive(false);
             }
 
             GameObject loadger = Resources.Load("Navigation") as GameObject;
@@ -726,8 +731,7 @@ public class Init : MonoBehaviour
 
     /// <summary>
     /// Ends route tracking: it clears saved and in-memory progress, blanks both labels, hides the
-    /// progress bar and destroys the route object. Because _calculatePerc is false, the loop stops
-    /// at its next check.
+    /// progress bar and destroys the route object. The loop is stopped, and _calculatePerc is false.
     /// </summary>
     public void FinishJob()
     {
@@ -741,7 +745,8 @@ public class Init : MonoBehaviour
         _navPercTotalLength = 0;
         _navPercFinishedLength = 0;
         _navYuzde = 0;
-        StopCoroutine(CalculateLeftLength());
+        if (_leftLength != null)
+            StopCoroutine(_leftLength);
         NavPercImage.gameObject.SetActive(false);
         Destroy(_navPath.gameObject);
     }
@@ -791,7 +796,7 @@ public class Init : MonoBehaviour
         _percTotatlKm = Prefs.Job.Km;
         NavPercImage.fillAmount = 0;
         NavPercImage.gameObject.SetActive(true);
-        StartCoroutine(CalculateLeftLength());
+        StartCoroutine(_leftLength = CalculateLeftLength());
     }
 
     /// <summary>

@@ -127,6 +127,7 @@ public class JobFunctions : MonoBehaviour
         }
         else
         {
+            lvlRaised = 0;
             Prefs.Xp = xpBefore + gainedXp;
         }
         // These are the values the ring settles on after the level-up steps.
@@ -178,8 +179,8 @@ public class JobFunctions : MonoBehaviour
 
         if (startAnimate)
         {
-            // Each raised level fills the ring, bumps the shown level and empties it, until
-            // lvlRaised is 0. After that the ring fills to the final fraction.
+            // Each raised level fills the ring, bumps the shown level and empties it with its
+            // counter, until lvlRaised is 0. After that the ring fills to the final fraction.
             if (lvlRaised != 0)
             {
                 ring.fillAmount = Mathf.Lerp(ring.fillAmount, 1, time * 3);
@@ -204,6 +205,7 @@ public class JobFunctions : MonoBehaviour
                     transform.Find("Panel/Top/Lvl").GetComponent<Text>().text = "等级 " + lvlBefore;
 
                     ring.fillAmount = 0;
+                    xpBefore = 0;
                     lvlRaised--;
                 }
             }

@@ -9,6 +9,11 @@ public class Ligtning : MonoBehaviour
 
     public bool striking;
 
+    /// <summary>
+    /// Whether the last due strike came (rain over 0.5), so its thunder follows.
+    /// </summary>
+    private bool struck;
+
     private bool isSetFalse = true;
 
     private Light myLight;
@@ -114,6 +119,7 @@ public class Ligtning : MonoBehaviour
         lastStrike++;
         if (lastStrike == nextStrike)
         {
+            struck = rainIntensity > 0.5;
             if (rainIntensity > 0.5)
             {
                 // Turns the bolts to within 50° either side of the camera's heading.
@@ -130,8 +136,8 @@ public class Ligtning : MonoBehaviour
         };
         
         // The reset comes two ticks after nextStrike, and lastStrike reaches 1 one tick later. The
-        // thunder therefore starts about 3 s after the flash. Random.Range(15, 25) yields 15 to
-        // 24.
+        // thunder therefore starts about 3 s after the flash, and only after one.
+        // Random.Range(15, 25) yields 15 to 24.
         if (lastStrike > nextStrike + 1)
         {
             lastStrike = 0;
@@ -139,7 +145,7 @@ public class Ligtning : MonoBehaviour
         }
         ;
         
-        if (lastStrike == 1 && !audio1.isPlaying)
+        if (lastStrike == 1 && struck && !audio1.isPlaying)
         {
             if (Random.value > 0.5)
             {

@@ -22,7 +22,7 @@ public class ParkSpot : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider c)
     {
-        if (c.transform.parent.tag == "Trailer")
+        if (c.transform.parent != null && c.transform.parent.tag == "Trailer")
         {
             entered = true;
         }
@@ -30,7 +30,7 @@ public class ParkSpot : MonoBehaviour
 
     void OnTriggerExit(Collider c)
     {
-        if (c.transform.parent.tag == "Trailer")
+        if (c.transform.parent != null && c.transform.parent.tag == "Trailer")
         {
             entered = false;
             jf.ShowParkUi("buton");
@@ -43,7 +43,7 @@ public class ParkSpot : MonoBehaviour
     {
         if (entered)
         {
-            if (c.transform.parent.tag != "Trailer")
+            if (c.transform.parent == null || c.transform.parent.tag != "Trailer")
                 return;
 
             // Absolute yaw difference from 0 to 180. Anything over 120° counts as facing

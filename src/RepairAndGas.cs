@@ -17,8 +17,8 @@ public class RepairAndGas : MonoBehaviour
     {
         if (c.tag == "PlayerTraffic")
         {
-            // Stops several colliders of one vehicle from rebuilding the dialog. Any collider
-            // leaving clears the flag and hides the dialog.
+            // Stops several colliders of one vehicle from rebuilding the dialog. Only a
+            // PlayerTraffic collider leaving clears the flag and hides the dialog.
             if (!hasEntered)
             {
                 hasEntered = true;
@@ -79,8 +79,11 @@ public class RepairAndGas : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        hasEntered = false;
-        GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
+        if (other.tag == "PlayerTraffic")
+        {
+            hasEntered = false;
+            GameObject.Find("UI").transform.Find("RepairGas").gameObject.SetActive(false);
+        }
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public class RewardedAdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any exception, such as a missing UI object or component, ends the method silently.
+    /// Any exception, such as a missing UI object or component, ends the method and is logged.
     /// </summary>
     public void RewardUser(){
         try{
@@ -63,7 +63,7 @@ public class RewardedAdsManager : MonoBehaviour {
             }else if(type=="WatchEarn"){
                 GameObject.Find("UI/SettingsPanel/Navigation").GetComponent<JobList>().WatchEarn();
             }
-        }catch{ }
+        }catch(Exception e){ Debug.LogException(e); }
     }
 
     /// <summary>

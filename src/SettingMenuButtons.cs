@@ -213,6 +213,9 @@ public class SettingMenuButtons : MonoBehaviour
     {
         if (quality == "QualityLow")
         {
+            if (!FindObjectOfType<RCC_CarControllerV3>())
+                return;
+
             // SetQualityLevel takes an index into the project's quality list, so levels 0, 3 and 6
             // must all exist there.
             QualitySettings.SetQualityLevel(0);
@@ -282,6 +285,9 @@ public class SettingMenuButtons : MonoBehaviour
         }
         else if (quality == "QualityMedium")
         {
+            if (!FindObjectOfType<RCC_CarControllerV3>())
+                return;
+
             QualitySettings.SetQualityLevel(3);
 
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
@@ -332,13 +338,12 @@ public class SettingMenuButtons : MonoBehaviour
         }
         else if (quality == "QualityHigh")
         {
-            // Without a player car, High returns before touching anything, leaving the quality
-            // level, the shaders and Prefs.Quality as they were.
+            // Without a player car, each level returns before touching anything, leaving the
+            // quality level, the shaders and Prefs.Quality as they were.
             if (!FindObjectOfType<RCC_CarControllerV3>())
                 return;
 
-            // Apart from the level index and the guard above, High applies the same shaders as
-            // Medium.
+            // Apart from the level index, High applies the same shaders as Medium.
             QualitySettings.SetQualityLevel(6);
 
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");

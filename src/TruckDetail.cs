@@ -114,9 +114,12 @@ public class TruckDetail : MonoBehaviour
             }
 
             // Empty means no colour was picked this session, so ApplyChanges keeps the saved
-            // colour.
+            // colour. The items start empty too, so none carries over from the previous truck.
             selectedBottomColor = "";
             selectedHeadColor = "";
+            selectedMiddle = 0;
+            selectedBottom = 0;
+            selectedTop = 0;
 
             //Setting Upgrade
             foreach (Transform t in transform.Find("Options/Top"))

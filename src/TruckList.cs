@@ -473,12 +473,13 @@ public class TruckList : MonoBehaviour {
         Instantiate(chassis.transform, TrailerNav.transform);
         Instantiate(trk.transform.Find("Wheel Models"), TrailerNav.transform);
 
-        // Physics parts are stripped so the icon is only visual.
+        // Physics parts are stripped so the icon is only visual. The body's first box collider
+        // goes at once, so the next lookup finds its second.
         Destroy(TrailerNav.transform.Find("Chassis(Clone)").GetComponent<RCC_Chassis>());
         Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head").GetComponent<ConfigurableJoint>());
         Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head").GetComponent<Rigidbody>());
         Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head/Interior").gameObject);
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
+        DestroyImmediate(TrailerNav.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
         Destroy(TrailerNav.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
 
         Destroy(TrailerNav.transform.Find("Chassis(Clone)/Lights").gameObject);

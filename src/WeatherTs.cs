@@ -195,7 +195,7 @@ public class WeatherTs : MonoBehaviour
 
 
             // wiperSpeed 1 runs the animators and sound pitch at 0.7, and 2 runs them at 1. Each
-            // flag makes its speed apply only once per change.
+            // flag makes its speed apply only once per change, and setting one clears the other.
             if (!isWiperSet)
             {
                 if (wiperSpeed == 1)
@@ -203,6 +203,7 @@ public class WeatherTs : MonoBehaviour
                     wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                     wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                     isWiperSet = true;
+                    isWiperSet1 = false;
 
                     anmtr1.speed = 0.7f;
                     anmtr2.speed = 0.7f;
@@ -222,6 +223,7 @@ public class WeatherTs : MonoBehaviour
                     wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                     wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                     isWiperSet1 = true;
+                    isWiperSet = false;
 
                     anmtr1.speed = 1;
                     anmtr2.speed = 1;
@@ -234,7 +236,7 @@ public class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (isWiperSet)
+            if (isWiperSet || isWiperSet1)
             {
                 if (wiperSpeed == 0)
                 {

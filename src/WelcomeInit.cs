@@ -262,7 +262,7 @@ public class WelcomeInit : MonoBehaviour
             {
                 GetComponent<DeviceRating>().DetectScore();
                 float score = GetComponent<DeviceRating>().totalScore;
-                // Scores of 12 or less are low, above that up to 15 is medium, and 16 or more is
+                // Scores of 12 or less are low, above that up to 15 is medium, and above 15 is
                 // high. A score of exactly 12 is low because the first branch wins.
                 if (score <= 12)//低配
                 {
@@ -286,7 +286,7 @@ public class WelcomeInit : MonoBehaviour
                     GameObject.Find("UI").transform.Find("Quality/Bg/Medium/Green").gameObject.SetActive(true);
                     GameObject.Find("UI").transform.Find("Quality/Bg/Text").GetComponent<Text>().text = "根据你的手机性能设置图像质量为中";
                 }
-                else if (score >= 16)//高配
+                else if (score > 15)//高配
                 {
                     Prefs.Bloom = true;
                     Prefs.ColorGrading = true;                    
@@ -326,7 +326,7 @@ public class WelcomeInit : MonoBehaviour
                 {
                     PlayerPrefs.SetInt("qlty", 1);
                 }
-                else if (score >= 16)//高配
+                else if (score > 15)//高配
                 {
                     PlayerPrefs.SetInt("qlty", 2);
                 }

@@ -171,5 +171,13 @@ public class GarageTests : HostTest
 		Assert.Equal("Green", volvo.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.GetTexture("_DetailAlbedoMap").name);
 		Assert.Equal(1, volvo.transform.Find("Chassis/Head/Upgrade/Top").childCount);
 		Assert.False(Shown(Custom));
+
+		// Applied unchanged on a truck with empty slots, nothing of the Volvo's is saved or given.
+		Prefs.Level = 2;
+		Prefs.SetTruckBought("Daf");
+		Do("tap " + Trucks + "Daf", "tap " + Page + "Garage/Detail/Panel/DriveButton", "tap " + Page + "Customize", "tap " + Custom + "Apply", "tap " + Custom + "Sure/Bg/Yes");
+		Assert.Equal("Daf", Prefs.CurrentTruck);
+		Assert.Equal(0, Prefs.TruckTopItem);
+		Assert.False(Prefs.GetBoughtTopItem("Daf", 2));
 	}
 }

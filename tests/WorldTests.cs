@@ -68,6 +68,9 @@ public class WorldTests : HostTest
 		Assert.True(Shown(wiper + "Wiper1"));
 		Do("wait 1.5");
 		Assert.False(Shown(wiper + "Wiper1") || Shown(wiper + "Wiper2"));
+		// Two taps before a tick go from 0 straight to 2; the next tap still stops them.
+		Do("tap UI/DashBoard/Wipers Button", "tap UI/DashBoard/Wipers Button", "wait 1.1", "tap UI/DashBoard/Wipers Button", "wait 3");
+		Assert.False(Shown(wiper + "Wiper1") || sound.isPlaying);
 	}
 
 	[Fact]

@@ -338,7 +338,7 @@ namespace UnityEngine
         /// Destroys now: OnDisable to what runs, then OnDestroy to what woke, over the whole tree of
         /// a GameObject or the one component; a Transform is not destroyed on its own.
         /// </summary>
-        static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
             GameObject gameObject = obj as GameObject;

@@ -55,6 +55,12 @@ namespace UnityEngine
             if (!IsNull(obj)) EngineLoop.DestroyLater(obj);
         }
 
+        /// <summary>Destroys obj at once, as Destroy does at the end of the frame.</summary>
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsNull(obj)) EngineLoop.DestroyNow(obj);
+        }
+
         public static Object Instantiate(Object original, Transform parent) { return Copier.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Copier.Instantiate(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
