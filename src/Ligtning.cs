@@ -120,7 +120,7 @@ public class Ligtning : MonoBehaviour
         if (lastStrike == nextStrike)
         {
             struck = rainIntensity > 0.5;
-            if (rainIntensity > 0.5)
+            if (struck)
             {
                 // Turns the bolts to within 50° either side of the camera's heading.
                 Lightning.transform.parent.rotation = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y + Random.Range(-50f, 50f), 0);

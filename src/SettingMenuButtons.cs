@@ -211,11 +211,13 @@ public class SettingMenuButtons : MonoBehaviour
     /// </summary>
     public static void SetQuality(string quality)
     {
+        // Without a player car, nothing is touched: the quality level, the shaders and
+        // Prefs.Quality stay as they were.
+        if (!FindObjectOfType<RCC_CarControllerV3>())
+            return;
+
         if (quality == "QualityLow")
         {
-            if (!FindObjectOfType<RCC_CarControllerV3>())
-                return;
-
             // SetQualityLevel takes an index into the project's quality list, so levels 0, 3 and 6
             // must all exist there.
             QualitySettings.SetQualityLevel(0);
@@ -285,9 +287,6 @@ public class SettingMenuButtons : MonoBehaviour
         }
         else if (quality == "QualityMedium")
         {
-            if (!FindObjectOfType<RCC_CarControllerV3>())
-                return;
-
             QualitySettings.SetQualityLevel(3);
 
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.shader = Shader.Find("Standard (Specular setup)");
@@ -338,11 +337,6 @@ public class SettingMenuButtons : MonoBehaviour
         }
         else if (quality == "QualityHigh")
         {
-            // Without a player car, each level returns before touching anything, leaving the
-            // quality level, the shaders and Prefs.Quality as they were.
-            if (!FindObjectOfType<RCC_CarControllerV3>())
-                return;
-
             // Apart from the level index, High applies the same shaders as Medium.
             QualitySettings.SetQualityLevel(6);
 
