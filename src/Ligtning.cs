@@ -54,46 +54,30 @@ public class Ligtning : MonoBehaviour
                 myLight.enabled = true;
 
                 sky.Atmosphere.Brightness = 2f;
-
-
             }
             else
             {
                 myLight.enabled = false;
                 sky.Atmosphere.Brightness = brightness;
             }
-            ;
-           
 
             if (Random.value > 0.6)
             {
                 Lightning.SetActive(true);
-                
-
             }
             else
             {
                 Lightning.SetActive(false);
-                
-
             }
-            ;
-           
 
             if (Random.value > 0.7)
             {
                 Lightning2.SetActive(true);
-                
-
             }
             else
             {
                 Lightning2.SetActive(false);
-               
-
             }
-            ;
-        
         }
         else
         {
@@ -106,8 +90,6 @@ public class Ligtning : MonoBehaviour
                 myLight.enabled = false;
             }
         }
-        ;
-        
     }
 
     IEnumerator CountStrike()
@@ -133,7 +115,7 @@ public class Ligtning : MonoBehaviour
         {
             // Any other tick clears striking, so a flash lasts about one second.
             striking = false;
-        };
+        }
         
         // The reset comes two ticks after nextStrike, and lastStrike reaches 1 one tick later. The
         // thunder therefore starts about 3 s after the flash, and only after one.
@@ -143,8 +125,7 @@ public class Ligtning : MonoBehaviour
             lastStrike = 0;
             nextStrike = Random.Range(15, 25);
         }
-        ;
-        
+
         if (lastStrike == 1 && struck && !audio1.isPlaying)
         {
             if (Random.value > 0.5)
@@ -156,8 +137,7 @@ public class Ligtning : MonoBehaviour
             {
                 audio1.clip = strikeSound[1];
             }
-            ;
-            
+
             if (cc.mode == VehicleCameraController.CameraMode.FirstPerson)
             {
                 audio1.volume = 0.2f;
@@ -166,15 +146,12 @@ public class Ligtning : MonoBehaviour
             {
                 audio1.volume = 1f;
             }
-            ;
-            
+
             audio1.Play();
         }
-        ;
-        
+
         // Each tick schedules the next one. StopAllCoroutines in OnDisable ends the chain.
         StartCoroutine(CountStrike());
-
     }
      
 

@@ -70,7 +70,7 @@ public class ParkSpot : MonoBehaviour
                 if (perc >= 95f)
                 {
                     slider.value = 1f;
-                    entered = false; ;
+                    entered = false;
                     jf.AutoPark(false);
                     return;
                 }
@@ -79,8 +79,6 @@ public class ParkSpot : MonoBehaviour
             {
                 ui = "wrong";
             }
-            ;
-            
 
             // The UI is only pushed when the state changes, not on every physics step.
             if (ui != lastMenu)
@@ -88,12 +86,7 @@ public class ParkSpot : MonoBehaviour
                 jf.ShowParkUi(ui);
                 lastMenu = ui;
             }
-            ;
-            
         }
-        ;
-        
-
     }
 
 }
