@@ -984,8 +984,6 @@ public class Init : MonoBehaviour
     /// </summary>
     public void SetTruck()
     {
-        string truckName = Prefs.CurrentTruck;
-
         truck = FindObjectOfType<RCC_CarControllerV3>().gameObject;
         interior = truck.transform.Find("Chassis/Head/Interior/Interior").GetComponent<MeshRenderer>().sharedMaterials[0];
         wheel = truck.transform.Find("Chassis/Head/Interior/Wheel").GetComponent<MeshRenderer>().sharedMaterials[0];
@@ -1169,19 +1167,19 @@ public class Init : MonoBehaviour
     /// </summary>
     public void SetResolution(float res)
     {
-        int width = (int)((float)PlayerPrefs.GetInt("width") / res);
-        int height = (int)((float)PlayerPrefs.GetInt("height") / res);
+        int width = (int)(PlayerPrefs.GetInt("width") / res);
+        int height = (int)(PlayerPrefs.GetInt("height") / res);
 
         if(height>width)
         {
             width = height;
-            height = (int)((float)PlayerPrefs.GetInt("width") / res);
+            height = (int)(PlayerPrefs.GetInt("width") / res);
         }
 
         Prefs.Resolution = res;
         Screen.SetResolution(width, height, true);
-        vcc.mouseOrbit._horizontalSpeed = vcc.mouseOrbit.horizontalSpeed * (1 * res);
-        vcc.mouseOrbit._verticalSpeed = vcc.mouseOrbit.verticalSpeed * (1 * res);
+        vcc.mouseOrbit._horizontalSpeed = vcc.mouseOrbit.horizontalSpeed * res;
+        vcc.mouseOrbit._verticalSpeed = vcc.mouseOrbit.verticalSpeed * res;
 
         if (GameObject.Find("UI/Controls"))
         {

@@ -40,7 +40,7 @@ public class JobFunctions : MonoBehaviour
     {
         ring = transform.Find("Panel/Top/Logo/Ring").GetComponent<Image>();
         // The ring starts at the pre-job fraction, and Update moves it on from there.
-        ring.fillAmount = (float)Prefs.Xp / (float)Prefs.XpToLevelUp;
+        ring.fillAmount = (float)Prefs.Xp / Prefs.XpToLevelUp;
 
         Camera.main.GetComponent<Init>().FinishJob();
         Destroy(GameObject.Find("Areas/DeliverAreas/" + Prefs.Job.To + "/ParkSpot(Clone)").gameObject);
@@ -211,13 +211,13 @@ public class JobFunctions : MonoBehaviour
             }
             else
             {
-                ring.fillAmount = Mathf.Lerp(ring.fillAmount, (float)xp / (float)xp2lvl, time);
+                ring.fillAmount = Mathf.Lerp(ring.fillAmount, xp / xp2lvl, time);
                 xpBefore = (int)Mathf.Lerp(xpBefore, xp, time / 1.5f);
                 xpText.text = xpBefore + " / " + xp2lvl;
 
                 // The 0.01 tolerance ends the slow asymptotic tail, and the exact text is written
                 // once.
-                if (ring.fillAmount >= ((float)xp / (float)xp2lvl) - 0.01f)
+                if (ring.fillAmount >= (xp / xp2lvl) - 0.01f)
                 {
                     xpText.text = xp + " / " + xp2lvl;
                     startAnimate = false;

@@ -361,7 +361,7 @@ public class JobList : MonoBehaviour
 		GameObject.Find("UI/DashBoard").GetComponent<RCC_DashboardInputs>().SetLabels();
 		if (GameObject.Find("Truck/Arrow"))
 		{
-			GameObject.Find("Truck/Arrow").gameObject.SetActive(false);
+			GameObject.Find("Truck/Arrow").SetActive(false);
 		}
 		Camera.main.GetComponent<VehicleCameraController>().mouseOrbit.SetTrailer();
 		SetCurrentJobMenu();
@@ -517,7 +517,7 @@ public class JobList : MonoBehaviour
 			}
 			Init init = Camera.main.GetComponent<Init>();
 			float km = Prefs.Job.Km;
-			float kmYuzde = (float)init._navYuzde;
+			float kmYuzde = init._navYuzde;
 			// _navYuzde is read as a 0-100 percent. Remaining distance is floored. Example: 200 km
 			// at 30% gives 140 KM.
 			float Km = Mathf.Floor(km - ((km / 100) * kmYuzde));
@@ -536,7 +536,7 @@ public class JobList : MonoBehaviour
 			// Converts the progress percent to a spline position, counted from the end when the
 			// route is reversed. Example at 30%: forward gives 0 - 0.3, made positive as 0.3;
 			// backward gives 1 - 0.3 = 0.7.
-			pos = (isDirectionCorrect ? 0f : 1f) - (float)(kmYuzde / 100);
+			pos = (isDirectionCorrect ? 0f : 1f) - kmYuzde / 100;
 			if (pos < 0f) pos = pos * -1f;
 			_update = true;
 			transform.Find("Panel/NoJob").gameObject.SetActive(false);

@@ -71,7 +71,7 @@ public class OnSettingsEnable : MonoBehaviour
         nav.transform.Find("Panel/Header/Name").GetComponent<Text>().text = Prefs.Player;
         // With Xp 250 and XpToLevelUp 1000 the ring fills to 0.25. If XpToLevelUp is zero, float
         // division gives infinity or NaN instead of throwing.
-        nav.transform.Find("Panel/Profile/Panel/Logo/Ring").GetComponent<Image>().fillAmount = (float)Prefs.Xp / (float)Prefs.XpToLevelUp;
+        nav.transform.Find("Panel/Profile/Panel/Logo/Ring").GetComponent<Image>().fillAmount = (float)Prefs.Xp / Prefs.XpToLevelUp;
 
         // Triggers are turned back on only after every control above has been set, so loading
         // values never writes preferences.
@@ -88,7 +88,7 @@ public class OnSettingsEnable : MonoBehaviour
 
         // Disable logo when entering main menu
         if (GameObject.Find("UI/Transition"))
-            GameObject.Find("UI/Transition").gameObject.SetActive(false);
+            GameObject.Find("UI/Transition").SetActive(false);
 
         // Set Play Games Logo
         if (Application.platform == RuntimePlatform.Android &&

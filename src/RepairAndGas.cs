@@ -41,9 +41,9 @@ public class RepairAndGas : MonoBehaviour
                     // gives (0.4 × 500) = 200. The int cast truncates.
                     int cost = (int)((1 - Prefs.TruckDamage) * (price * 500));
                     GameObject.Find("UI/RepairGas/Bg/Pay/Text").GetComponent<Text>().text =
-                        "支付 " + TsTools.MoneyStr(cost, null);
+                        "支付 " + TsTools.MoneyStr(cost);
                     GameObject.Find("UI/RepairGas/Bg/Text").GetComponent<Text>().text =
-                        "你想要修理卡车吗？这将花费 " + TsTools.MoneyStr(cost, null) + " \r\n\r\n 你可以选择观看广告获得<color=#008000ff>免费</color>救助";
+                        "你想要修理卡车吗？这将花费 " + TsTools.MoneyStr(cost) + " \r\n\r\n 你可以选择观看广告获得<color=#008000ff>免费</color>救助";
                 }
                 else
                 {
@@ -93,7 +93,7 @@ public class RepairAndGas : MonoBehaviour
     public void Repair(bool isRewarded)
     {
         GameObject.Find("UI/DashBoard/TruckDamage/Radial").GetComponent<Image>().fillAmount = 1;
-        GameObject.Find("UI/RepairGas").gameObject.SetActive(false);
+        GameObject.Find("UI/RepairGas").SetActive(false);
         if(!isRewarded)
         {
             int cost = (int)((1-Prefs.TruckDamage) * (price * 500));
@@ -102,7 +102,7 @@ public class RepairAndGas : MonoBehaviour
         }
         Prefs.TruckDamage = 1;
         GameObject.Find("UI/DashBoard/TruckDamage/Message/Image/Text").GetComponent<Text>().text = "卡车修复完毕！";
-        GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(true);
+        GameObject.Find("UI/DashBoard/TruckDamage/Message").SetActive(true);
         StartCoroutine(HideMessage("Repair"));
     }
 
@@ -112,7 +112,7 @@ public class RepairAndGas : MonoBehaviour
     public void Gas(bool isRewarded)
     {        
         GameObject.Find("UI/DashBoard/Fuel/Radial").GetComponent<Image>().fillAmount = 1;
-        GameObject.Find("UI/RepairGas").gameObject.SetActive(false);
+        GameObject.Find("UI/RepairGas").SetActive(false);
         if (!isRewarded)
         {
             int cost = (int)((1-Prefs.Fuel) * (price * 800));
@@ -120,7 +120,7 @@ public class RepairAndGas : MonoBehaviour
             Prefs.MoneySpent += cost;
         }
         Prefs.Fuel = 1;
-        GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(true);
+        GameObject.Find("UI/DashBoard/Fuel/Message").SetActive(true);
         GameObject.Find("UI/DashBoard/Fuel/Message/Image/Text").GetComponent<Text>().text = "卡车重新装载！";
         StartCoroutine(HideMessage("Fuel"));
     }
@@ -130,8 +130,8 @@ public class RepairAndGas : MonoBehaviour
         // Hides the matching dashboard message after 3 s.
         yield return (new WaitForSeconds(3));
         if (Type == "Repair")
-            GameObject.Find("UI/DashBoard/TruckDamage/Message").gameObject.SetActive(false);
+            GameObject.Find("UI/DashBoard/TruckDamage/Message").SetActive(false);
         else
-            GameObject.Find("UI/DashBoard/Fuel/Message").gameObject.SetActive(false);
+            GameObject.Find("UI/DashBoard/Fuel/Message").SetActive(false);
     }
 }

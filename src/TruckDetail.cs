@@ -83,8 +83,7 @@ public class TruckDetail : MonoBehaviour
             // Everything in the copy goes to the "Upgrade" layer, the same layer InstiateItem
             // gives each accessory.
             int layer = LayerMask.NameToLayer("Upgrade");
-            var c = truck.GetComponentsInChildren<Transform>(true);
-            foreach (Transform t in c)
+            foreach (Transform t in truck.GetComponentsInChildren<Transform>(true))
             {
                 t.gameObject.layer = layer;
                 t.tag = "Untagged";
@@ -274,7 +273,7 @@ public class TruckDetail : MonoBehaviour
         }
 
         Camera.main.GetComponent<Init>().SetUpgrade();
-        GameObject.Find("Assets/TruckDetail").gameObject.SetActive(false);
+        GameObject.Find("Assets/TruckDetail").SetActive(false);
 
         // Charged once, after every choice has been saved. selectedTop, selectedMiddle and
         // selectedBottom are kept so they still match the saved items.

@@ -48,7 +48,7 @@ public class TruckList : MonoBehaviour {
 		// start at -200 and step down by 210.
 		foreach(Truck t in Trucks)
 		{
-			GameObject truck = (GameObject)Instantiate(sampleTruck, transform.Find("ScrollView/Viewport/Content"));
+			GameObject truck = Instantiate(sampleTruck, transform.Find("ScrollView/Viewport/Content"));
 			truck.SetActive(true);
 
 			if (Prefs.CurrentTruck == t.Name)
@@ -110,7 +110,7 @@ public class TruckList : MonoBehaviour {
 		// Single column, starting at -140 and stepping 150 per trailer.
 		foreach (Truck t in Trailers)
 		{
-			GameObject truck = (GameObject)Instantiate(sampleTrailer, trailersList.transform.Find("ScrollView/Viewport/Content"));
+			GameObject truck = Instantiate(sampleTrailer, trailersList.transform.Find("ScrollView/Viewport/Content"));
 			truck.SetActive(true);
 
 			truck.name = t.Name;
@@ -265,7 +265,7 @@ public class TruckList : MonoBehaviour {
 				// already owned.
 				if (Prefs.GetTruckBought(t.Name) == false)
 				{
-					Prefs.Money = (float)(m - t.Price);
+					Prefs.Money = m - t.Price;
 					Prefs.MoneySpent += t.Price;
 					Prefs.SetTruckBought(t.Name);
 
@@ -313,7 +313,7 @@ public class TruckList : MonoBehaviour {
             {
                 if (Prefs.GetTruckBought(t.Name) == false)
                 {
-                    Prefs.Money = (float)(m - t.Price);
+                    Prefs.Money = m - t.Price;
                     Prefs.MoneySpent += t.Price;
                     Prefs.SetTruckBought(t.Name);
 
@@ -450,7 +450,7 @@ public class TruckList : MonoBehaviour {
         
      
 
-        GameObject trk = ((GameObject)Resources.Load("Truck/" + Truck));
+        GameObject trk = (GameObject)Resources.Load("Truck/" + Truck);
         GameObject chassis = trk.transform.Find("Chassis").gameObject;
 
         // destory old truck

@@ -18,7 +18,7 @@ public class WelcomeInit : MonoBehaviour
         //设置音量
         AudioListener.volume = Prefs.Audio;
         //加载车辆
-        truck = Instantiate(Resources.Load<GameObject>("Truck/" + Prefs.CurrentTruck), GameObject.Find("Bg").transform) as GameObject;//实例化车辆
+        truck = Instantiate(Resources.Load<GameObject>("Truck/" + Prefs.CurrentTruck), GameObject.Find("Bg").transform);//实例化车辆
         // Destroy only takes effect at the end of the frame, so the body is made kinematic first
         // to keep physics from moving the truck until then.
         truck.GetComponent<Rigidbody>().isKinematic = true;//初始化物理引擎
@@ -47,7 +47,7 @@ public class WelcomeInit : MonoBehaviour
         }
         string trailer = Prefs.Job.Name;
         // An empty job name falls back to the Container trailer, so a trailer is always shown.
-        GameObject trailerr = Instantiate(Resources.Load<GameObject>("Trailer/" + (trailer == "" ? "Container" : trailer)), GameObject.Find("Bg").transform) as GameObject;//实例化车辆
+        GameObject trailerr = Instantiate(Resources.Load<GameObject>("Trailer/" + (trailer == "" ? "Container" : trailer)), GameObject.Find("Bg").transform);//实例化车辆
         Destroy(trailerr.transform.Find("Wheel Colliders").gameObject);//销毁物理挂件
         trailerr.GetComponent<Rigidbody>().isKinematic = true;//初始化物理引擎
         Destroy(trailerr.GetComponent<RCC_TruckTrailer>());//销毁车辆控制器
@@ -143,7 +143,7 @@ public class WelcomeInit : MonoBehaviour
             {
                 // The material property gives this renderer its own copy, so only the body
                 // changes.
-                truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().material.SetTexture("_DetailAlbedoMap", Resources.Load<Texture>("Truck/Colors/" + Prefs.TruckBottomColor) as Texture);
+                truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().material.SetTexture("_DetailAlbedoMap", Resources.Load<Texture>("Truck/Colors/" + Prefs.TruckBottomColor));
             }
             else
             {
@@ -160,7 +160,7 @@ public class WelcomeInit : MonoBehaviour
         {
             // Setting the texture on the shared material changes every renderer that uses it. Grey
             // means no detail texture.
-            truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetTexture("_DetailAlbedoMap", Resources.Load<Texture>("Truck/Colors/" + Prefs.TruckTopColor) as Texture);
+            truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetTexture("_DetailAlbedoMap", Resources.Load<Texture>("Truck/Colors/" + Prefs.TruckTopColor));
         }
         else
         {
