@@ -59,7 +59,7 @@ public class CompanyStats : MonoBehaviour
         transform.Find("Content/Vals/TrucksVal").GetComponent<Text>().text = boughtTrucks + "/" + truckNames.Length;
         transform.Find("Content/Vals/TrailersVal").GetComponent<Text>().text = boughtTrailers + "/" + trailerNames.Length;
         
-        transform.Find("Content/Vals/JobsVal").GetComponent<Text>().text = "" + Prefs.CompetedJobs;
+        transform.Find("Content/Vals/JobsVal").GetComponent<Text>().text = "" + Prefs.CompletedJobs;
         transform.Find("Content/Vals/MoneyEarnedVal").GetComponent<Text>().text = TsTools.MoneyStr(Prefs.MoneyEarnt);
         transform.Find("Content/Vals/MoneySpentVal").GetComponent<Text>().text = (TsTools.MoneyStr(Prefs.MoneySpent));
         transform.Find("Content/Vals/DistanceDrivenVal").GetComponent<Text>().text = TsTools.NumberStr(Prefs.DistanceDriven) + " 公里";

@@ -80,7 +80,7 @@ public class Init : MonoBehaviour
     /// Job distance in kilometres (Prefs.Job.Km), scaled by the progress percentage to produce the
     /// "KM" readout.
     /// </summary>
-    float _percTotatlKm;
+    float _percTotalKm;
     [HideInInspector]
     public float _navPercTotalLength;
     [HideInInspector]
@@ -102,14 +102,14 @@ public class Init : MonoBehaviour
     /// </summary>
     List<NavPercentage> navperc = new List<NavPercentage>();
     /// <summary>
-    /// Progress record for one spline piece: Lenght holds the spline's full length, and Completed
+    /// Progress record for one spline piece: Length holds the spline's full length, and Completed
     /// is set once the truck is 99% of the way along it.
     /// </summary>
     class NavPercentage
     {
         public string Name;
         public bool Completed;
-        public float Lenght;
+        public float Length;
     }
 
     bool isLoaded;
@@ -117,14 +117,14 @@ public class Init : MonoBehaviour
     /// Alpha of the black Transition overlay; Update eases it from 1 toward 0 and destroys the
     /// overlay below 0.05.
     /// </summary>
-    float clor = 1f;
+    float transitionAlpha = 1f;
     bool isMapSet;
     GameObject Transition;
     /// <summary>
     /// Speed factor for the second intro phase; it creeps from 10 toward 50, so the camera's pull
     /// behind the truck keeps speeding up.
     /// </summary>
-    float t = 10;
+    float introSpeed = 10;
     /// <summary>
     /// Camera target for the first intro phase, picked at random beside the cab by SetStartAnim.
     /// </summary>
@@ -661,18 +661,18 @@ public class Init : MonoBehaviour
                 navpaths.SetActive(false);
             }
 
-            GameObject loadger = Resources.Load("Navigation") as GameObject;
+            GameObject navigation = Resources.Load("Navigation") as GameObject;
 
             // Every route gets the start city's exit piece and the destination's enter piece; the
             // enter pieces count as reversed in CalculateLeftLength because their names contain
             // "enter".
-            Instantiate(loadger.transform.Find("City/" + Prefs.Job.From + "Exit"), navpaths.transform);
-            Instantiate(loadger.transform.Find("City/" + Prefs.Job.To + "Enter"), navpaths.transform);
+            Instantiate(navigation.transform.Find("City/" + Prefs.Job.From + "Exit"), navpaths.transform);
+            Instantiate(navigation.transform.Find("City/" + Prefs.Job.To + "Enter"), navpaths.transform);
 
             // A road or junction is copied when one of its NavigateTo entries starts at the job's
             // origin and lists the destination. For example, an entry From=A with To={B, C}
             // matches jobs A→B and A→C.
-            foreach (Transform road in loadger.transform.Find("Roads").transform)
+            foreach (Transform road in navigation.transform.Find("Roads").transform)
             {
                 foreach (NavigationPath.Navigate navigate in road.GetComponent<NavigationPath>().NavigateTo)
                 {
@@ -689,9 +689,9 @@ public class Init : MonoBehaviour
                 }
             }
 
-            foreach (Transform juncktion in loadger.transform.Find("Junction").transform)
+            foreach (Transform junction in navigation.transform.Find("Junction").transform)
             {
-                foreach (NavigationPath.Navigate navigate in juncktion.GetComponent<NavigationPath>().NavigateTo)
+                foreach (NavigationPath.Navigate navigate in junction.GetComponent<NavigationPath>().NavigateTo)
                 {
                     if (navigate.From.ToString() == Prefs.Job.From)
                     {
@@ -699,7 +699,7 @@ public class Init : MonoBehaviour
                         {
                             if (to.ToString() == Prefs.Job.To)
                             {
-                                Instantiate(juncktion, navpaths.transform);
+                                Instantiate(junction, navpaths.transform);
                             }
                         }
                     }
@@ -741,7 +741,7 @@ public class Init : MonoBehaviour
         savedPercentage = "";
         KMLeft.text = "";
         KMLeftInside.text = "";
-        _percTotatlKm = 0;
+        _percTotalKm = 0;
         _navPercTotalLength = 0;
         _navPercFinishedLength = 0;
         _navYuzde = 0;
@@ -779,21 +779,21 @@ public class Init : MonoBehaviour
             foreach (string t in savedPercentage.Substring(0, savedPercentage.Length-1).Split('|'))
             {
                 string name = t.Split(':')[0];
-                float lenght = 0f;
+                float length = 0f;
                 bool completed = false;
-                float.TryParse(t.Split(':')[2],out lenght);
+                float.TryParse(t.Split(':')[2],out length);
                 bool.TryParse(t.Split(':')[1],out completed);
 
                 navperc.Add(new NavPercentage() { 
                     Name = name,
-                    Lenght = lenght,
+                    Length = length,
                     Completed = completed
                     });
             }
         }
 
         _calculatePerc = true;
-        _percTotatlKm = Prefs.Job.Km;
+        _percTotalKm = Prefs.Job.Km;
         NavPercImage.fillAmount = 0;
         NavPercImage.gameObject.SetActive(true);
         StartCoroutine(_leftLength = CalculateLeftLength());
@@ -817,22 +817,22 @@ public class Init : MonoBehaviour
             {
                 if (!path.name.Contains("-"))
                 {
-                    bool finished = false;
+                    bool tracked = false;
                     NavPercentage navper = new NavPercentage();
 
                     foreach (NavPercentage t in navperc)
                     {
                         if (t.Name == path.name)
                         {
-                            finished = true;
+                            tracked = true;
                             navper = t;
                             break;
                         }
                     }
 
-                    if (finished && navper.Completed)
+                    if (tracked && navper.Completed)
                     {
-                        finishedLength = finishedLength + navper.Lenght;
+                        finishedLength = finishedLength + navper.Length;
                         continue;
                     }
 
@@ -858,7 +858,7 @@ public class Init : MonoBehaviour
 
                     // Untracked pieces whose reference child is 120 units or more from the truck
                     // are skipped, so a piece only starts counting once the truck reaches it.
-                    if (!finished && (point - truck.transform.position).magnitude >= 120)
+                    if (!tracked && (point - truck.transform.position).magnitude >= 120)
                     {
                         continue;
                     }
@@ -882,22 +882,22 @@ public class Init : MonoBehaviour
                     }
                     else
                     {
-                        if (!finished)
+                        if (!tracked)
                         {
                             navper = new NavPercentage() {
                                 Name = path.name,
                                 Completed = false,
-                                Lenght = spline.Length
+                                Length = spline.Length
                             };
 
                             navperc.Add(navper);
-                            finished = true;
+                            tracked = true;
                         }
 
                         // A piece is marked completed at TF 0.99 or more, and later passes then
                         // count its full length. Partial progress adds TF times length: on an
                         // 800-unit spline at 0.4, that is 320.
-                        if (finished && cp >= 0.99)
+                        if (tracked && cp >= 0.99)
                         {
                             navper.Completed = true;
                         }
@@ -914,11 +914,11 @@ public class Init : MonoBehaviour
 
             if (isInside)
             {
-                KMLeftInside.text = Mathf.Floor(_percTotatlKm - (_percTotatlKm / 100f) * _navYuzde) + " KM";
+                KMLeftInside.text = Mathf.Floor(_percTotalKm - (_percTotalKm / 100f) * _navYuzde) + " KM";
             }
             else
             {
-                KMLeft.text = Mathf.Floor(_percTotatlKm - (_percTotatlKm / 100f) * _navYuzde) + " KM";
+                KMLeft.text = Mathf.Floor(_percTotalKm - (_percTotalKm / 100f) * _navYuzde) + " KM";
             }
             NavPercImage.fillAmount = _navYuzde / 100f;
         }
@@ -997,15 +997,15 @@ public class Init : MonoBehaviour
         // moving once the screen has mostly cleared.
         if (!isLoaded && isMapSet)
         {
-            clor = Mathf.Lerp(clor, 0f, Time.deltaTime);
-            Transition.GetComponent<Image>().color = new Color(0, 0, 0, clor);
+            transitionAlpha = Mathf.Lerp(transitionAlpha, 0f, Time.deltaTime);
+            Transition.GetComponent<Image>().color = new Color(0, 0, 0, transitionAlpha);
 
-            if (clor < 0.05f)
+            if (transitionAlpha < 0.05f)
             {
                 Destroy(Transition);
                 isLoaded = true;
             }
-            if(clor>0.7f)
+            if(transitionAlpha>0.7f)
             {
                 return;
             }
@@ -1030,9 +1030,9 @@ public class Init : MonoBehaviour
             if(!isCamActivated)
             {
                 transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(15f, truck.transform.eulerAngles.y, 0), Time.deltaTime * 4f);
-                t = Mathf.Lerp(t, 50, Time.deltaTime / 100);
+                introSpeed = Mathf.Lerp(introSpeed, 50, Time.deltaTime / 100);
 
-                transform.position = Vector3.Slerp(transform.position, truck.transform.position + (transform.rotation * new Vector3(0f, 1.2f, isTrailer?-(vcc.mouseOrbit.distance+vcc.mouseOrbit._distance):-10f)), Time.deltaTime * t);
+                transform.position = Vector3.Slerp(transform.position, truck.transform.position + (transform.rotation * new Vector3(0f, 1.2f, isTrailer?-(vcc.mouseOrbit.distance+vcc.mouseOrbit._distance):-10f)), Time.deltaTime * introSpeed);
                 GetComponent<Camera>().fieldOfView = Mathf.Lerp(GetComponent<Camera>().fieldOfView, 60, Time.deltaTime*1.8f);
                 // Once the field of view is within 0.1 of 60, it is snapped to 60, control passes
                 // to vcc, and the warning panel is shown on the first such run only.
@@ -1476,7 +1476,7 @@ public class Init : MonoBehaviour
         // that CalculateNavigationLength removes before splitting.
         foreach(NavPercentage n in navperc)
         {
-            tempNavp += n.Name + ":" + n.Completed + ":" + n.Lenght + "|";
+            tempNavp += n.Name + ":" + n.Completed + ":" + n.Length + "|";
         }
 
         Prefs.NavPercentage = tempNavp;

@@ -73,9 +73,9 @@ public class JobFunctions : MonoBehaviour
         // reward XP.
         if (Prefs.TrailerDamage < 1f)
         {
-            float truckDamageTemp = Prefs.TrailerDamage;
-            if (truckDamageTemp <= 0f) truckDamageTemp = 0f;
-            damage -= (1f - truckDamageTemp) * (reward / 5);
+            float trailerDamage = Prefs.TrailerDamage;
+            if (trailerDamage <= 0f) trailerDamage = 0f;
+            damage -= (1f - trailerDamage) * (reward / 5);
             damageXp = damage / 3;
         }
 
@@ -134,7 +134,7 @@ public class JobFunctions : MonoBehaviour
         xp = Prefs.Xp;
         xp2lvl = Prefs.XpToLevelUp;
 
-        Prefs.CompetedJobs++;
+        Prefs.CompletedJobs++;
         Prefs.DistanceDriven += Km;
         Prefs.MoneyEarnt += reward + park + damage;
         // A value of 1 means no damage penalty on the next job.

@@ -28,7 +28,7 @@ public class JobList : MonoBehaviour
 
 	private TruckList.Truck[] trailers = new TruckList.Truck[0];
 
-	private int wfs = 3;
+	private int blockCountdown = 3;
 	/// <summary>
 	/// Uses real time so the wait still ends while Time.timeScale is 0.
 	/// </summary>
@@ -45,13 +45,13 @@ public class JobList : MonoBehaviour
 	private IEnumerator SetBlock()
 	{
 		yield return StartCoroutine(WaitForRealTime(1));
-		wfs--;
-		transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = wfs.ToString();
-		if (wfs == 0)
+		blockCountdown--;
+		transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = blockCountdown.ToString();
+		if (blockCountdown == 0)
 		{
 			transform.Find("Jobs/Header/Block").gameObject.SetActive(false);
 			transform.Find("Jobs/Header/Block/Text").GetComponent<Text>().text = "3";
-			wfs = 3;
+			blockCountdown = 3;
 		}else{
 			StartCoroutine(SetBlock());
 		}

@@ -8,16 +8,16 @@ using UnityEngine;
 /// </summary>
 public class LoadMap : MonoBehaviour
 {
-    bool isins = false;
-    bool isunl = false;
+    bool isLoaded = false;
+    bool isUnloaded = false;
 
     void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Player")
         {
-            // isins and isunl ignore repeated enter or exit events until the opposite event
-            // arrives.
-            if (!isins)
+            // isLoaded and isUnloaded ignore repeated enter or exit events until the opposite
+            // event arrives.
+            if (!isLoaded)
             {
                 bool isCity = false;
                 string cityName = transform.name.Replace("Load", "");
@@ -53,8 +53,8 @@ public class LoadMap : MonoBehaviour
                     GameObject.Find("Assets/Ads/Interstitial").GetComponent<InterstitialAdManager>().MapLoaded();
                 }
             }
-            isins = true;
-            isunl = false;
+            isLoaded = true;
+            isUnloaded = false;
         }
     }
 
@@ -62,7 +62,7 @@ public class LoadMap : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            if (!isunl)
+            if (!isUnloaded)
             {
                 bool isCity = false;
                 string cityName = transform.name.Replace("Load", "");
@@ -75,8 +75,8 @@ public class LoadMap : MonoBehaviour
                 }
                 GameObject.Find("Map").transform.Find((isCity ? "Cities/" : "") + cityName).gameObject.SetActive(false);
             }
-            isunl = true;
-            isins = false;
+            isUnloaded = true;
+            isLoaded = false;
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MenuNavigationCamera : MonoBehaviour
 {
     private bool revertFogState;
-    private Color acolor;
+    private Color revertAmbientLight;
     public Color bcolor;
     /// <summary>
     /// Fog is switched off and ambient colours use bcolor only while this camera renders.
@@ -12,7 +12,7 @@ public class MenuNavigationCamera : MonoBehaviour
     void OnPreRender()
     {
         revertFogState = RenderSettings.fog;
-        acolor = RenderSettings.ambientLight;
+        revertAmbientLight = RenderSettings.ambientLight;
         RenderSettings.fog = false;
 
         RenderSettings.ambientLight = bcolor;
@@ -22,7 +22,7 @@ public class MenuNavigationCamera : MonoBehaviour
     void OnPostRender()
     {
         RenderSettings.fog = revertFogState;
-        RenderSettings.ambientLight = acolor;
-        RenderSettings.ambientSkyColor = acolor;
+        RenderSettings.ambientLight = revertAmbientLight;
+        RenderSettings.ambientSkyColor = revertAmbientLight;
     }
 }

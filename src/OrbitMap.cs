@@ -137,12 +137,12 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // Distance is clamped first because the pan limits below are derived from it.
         distance = Mathf.Clamp(distance, MinD, MaxD);
 
-        // t is 0 fully zoomed out and 100 fully zoomed in. At distance 65, t = 50, X may go down
-        // to 440 and Y spans -1600 to -845.
-        float t = (MaxD - distance) / (MaxD - MinD) * 100;
+        // zoom is 0 fully zoomed out and 100 fully zoomed in. At distance 65, zoom = 50, X may go
+        // down to 440 and Y spans -1600 to -845.
+        float zoom = (MaxD - distance) / (MaxD - MinD) * 100;
 
-        m_orbitX = Mathf.Clamp(m_orbitX, MinX - t * 7, MaxX);
-        m_orbitY = Mathf.Clamp(m_orbitY, MinY - t * 2, MaxY + t * 8);
+        m_orbitX = Mathf.Clamp(m_orbitX, MinX - zoom * 7, MaxX);
+        m_orbitY = Mathf.Clamp(m_orbitY, MinY - zoom * 2, MaxY + zoom * 8);
 
         NavCam.localPosition = new Vector3(m_orbitX, m_orbitY, NavCam.localPosition.z);
         // The distance is the camera's field of view, so a smaller value zooms in.

@@ -28,7 +28,7 @@ public class Prefs : MonoBehaviour
 	public static long Time{get{return ObscuredPrefs.GetLong("zelidegtasd3", 0);}set{ObscuredPrefs.SetLong("zelidegtasd3", value);}}
 	public static string CurrentCity{get{return ObscuredPrefs.GetString("knyasad3kkkg", "");}set{ObscuredPrefs.SetString("knyasad3kkkg", value);}}
 	public static string NavPercentage{get{return PlayerPrefs.GetString("ncperd3asdk2", "");}set{PlayerPrefs.SetString("ncperd3asdk2", value);}}
-	public static int CompetedJobs{get{return ObscuredPrefs.GetInt("ooooocjonasd2", 0);}set{ObscuredPrefs.SetInt("ooooocjonasd2", value);}}
+	public static int CompletedJobs{get{return ObscuredPrefs.GetInt("ooooocjonasd2", 0);}set{ObscuredPrefs.SetInt("ooooocjonasd2", value);}}
 	public static int DistanceDriven { get { return ObscuredPrefs.GetInt("oooammasur343x", 0); } set { ObscuredPrefs.SetInt("oooammasur343x", value); } }
 	public static float MoneyEarnt{get{return ObscuredPrefs.GetFloat("akms34smmsd", 0);}set{ObscuredPrefs.SetFloat("akms34smmsd", value);}}
 	public static float MoneySpent{get{return ObscuredPrefs.GetFloat("srfask34k2x", 0);}set{ObscuredPrefs.SetFloat("srfask34k2x", value);}}

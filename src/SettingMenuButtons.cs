@@ -234,22 +234,22 @@ public class SettingMenuButtons : MonoBehaviour
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 0.0f);
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 0.0f);
 
-            foreach (TSSimpleCar2 all in FindObjectsOfType<TSSimpleCar2>())
+            foreach (TSSimpleCar2 car in FindObjectsOfType<TSSimpleCar2>())
             {
                 // At Low, traffic trucks keep Standard while other traffic cars drop to Legacy
                 // Diffuse; only the first material of each Chassis is changed.
-                if (!all.IsTruck)
-                    all.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
+                if (!car.IsTruck)
+                    car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
                 else
-                    all.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+                    car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 
-                if (all.hasTrailer == true)
+                if (car.hasTrailer == true)
                 {
-                    all.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
+                    car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
                     // Every child of the trailer's Chassis is expected to carry a MeshRenderer.
-                    if (all.trailer.transform.Find("Chassis").childCount > 0)
+                    if (car.trailer.transform.Find("Chassis").childCount > 0)
                     {
-                        foreach (Transform child in all.trailer.transform.Find("Chassis"))
+                        foreach (Transform child in car.trailer.transform.Find("Chassis"))
                         {
                             child.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Legacy Shaders/Diffuse");
                         }
@@ -296,16 +296,16 @@ public class SettingMenuButtons : MonoBehaviour
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 1.0f);
             FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetFloat("_SpecularHighlights", 1.0f);
 
-            foreach (TSSimpleCar2 all in FindObjectsOfType<TSSimpleCar2>())
+            foreach (TSSimpleCar2 car in FindObjectsOfType<TSSimpleCar2>())
             {
-                all.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+                car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 
-                if (all.hasTrailer == true)
+                if (car.hasTrailer == true)
                 {
-                    all.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-                    if (all.trailer.transform.Find("Chassis").childCount > 0)
+                    car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+                    if (car.trailer.transform.Find("Chassis").childCount > 0)
                     {
-                        foreach (Transform child in all.trailer.transform.Find("Chassis"))
+                        foreach (Transform child in car.trailer.transform.Find("Chassis"))
                         {
                             child.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
                         }
@@ -362,16 +362,16 @@ public class SettingMenuButtons : MonoBehaviour
                 }
             }
 
-            foreach (TSSimpleCar2 all in FindObjectsOfType<TSSimpleCar2>())
+            foreach (TSSimpleCar2 car in FindObjectsOfType<TSSimpleCar2>())
             {
-                all.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+                car.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
 
-                if (all.hasTrailer == true)
+                if (car.hasTrailer == true)
                 {
-                    all.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
-                    if (all.trailer.transform.Find("Chassis").childCount > 0)
+                    car.trailer.transform.Find("Chassis").GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
+                    if (car.trailer.transform.Find("Chassis").childCount > 0)
                     {
-                        foreach (Transform child in all.trailer.transform.Find("Chassis"))
+                        foreach (Transform child in car.trailer.transform.Find("Chassis"))
                         {
                             child.GetComponent<MeshRenderer>().sharedMaterials[0].shader = Shader.Find("Standard");
                         }

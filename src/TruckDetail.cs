@@ -16,7 +16,7 @@ public class TruckDetail : MonoBehaviour
     /// MiddlePrice and BottomPrice for unowned items picked since the last apply.
     /// </summary>
     float total;
-    float refIntencity;
+    float refIntensity;
 
     bool bottomPriceAdded;
     bool topPriceAdded;
@@ -40,7 +40,7 @@ public class TruckDetail : MonoBehaviour
     {
         GameObject.Find("Assets").transform.Find("TruckDetail").gameObject.SetActive(true);
         // Saved so OnDisable can restore the scene value; the preview forces 1 while open.
-        refIntencity = RenderSettings.reflectionIntensity;
+        refIntensity = RenderSettings.reflectionIntensity;
         RenderSettings.reflectionIntensity = 1;
 
         if (truckName != Prefs.CurrentTruck)
@@ -177,33 +177,33 @@ public class TruckDetail : MonoBehaviour
         }
 
         // int.Parse throws if any child other than Remove or Close has a non-numeric name.
-        string[] sender = new string[]
+        string[] slots = new string[]
         {
             "Middle", "Bottom", "Top"
         };
 
-        foreach(string s in sender)
+        foreach(string s in slots)
         {
             foreach(Transform t in transform.Find("Options/" + s))
             {
                 if (t.name != "Remove" && t.name != "Close")
                 {
-                    bool br = false;
+                    bool bought = false;
                     if(s == "Top")
                     {
-                        br = Prefs.GetBoughtTopItem(truckName, int.Parse(t.name));
+                        bought = Prefs.GetBoughtTopItem(truckName, int.Parse(t.name));
                     }
                     else if(s == "Middle")
                     {
-                        br = Prefs.GetBoughtMiddleItem(truckName, int.Parse(t.name));
+                        bought = Prefs.GetBoughtMiddleItem(truckName, int.Parse(t.name));
                     }
                     else
                     {
-                        br = Prefs.GetBoughtBottomItem(truckName, int.Parse(t.name));                        
+                        bought = Prefs.GetBoughtBottomItem(truckName, int.Parse(t.name));                        
                     }
 
-                    t.Find("Price").gameObject.SetActive(!br);
-                    t.Find("Owned").gameObject.SetActive(br);
+                    t.Find("Price").gameObject.SetActive(!bought);
+                    t.Find("Owned").gameObject.SetActive(bought);
                 }
             }
         }
@@ -302,7 +302,7 @@ public class TruckDetail : MonoBehaviour
 
     private void OnDisable()
     {
-        RenderSettings.reflectionIntensity = refIntencity;
+        RenderSettings.reflectionIntensity = refIntensity;
         GameObject.Find("Assets").transform.Find("TruckDetail").gameObject.SetActive(false);
         gameObject.SetActive(false);
     }

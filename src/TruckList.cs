@@ -460,33 +460,33 @@ public class TruckList : MonoBehaviour {
                 Destroy(rtr.gameObject);
         }
 
-        GameObject TrailerNav = new GameObject();
-        TrailerNav.name = Truck;
-        TrailerNav.transform.parent = GameObject.Find("Assets/MenuNavigation/Tractor").transform;
-        TrailerNav.transform.localScale = new Vector3(7, 7, 7);
+        GameObject truckIcon = new GameObject();
+        truckIcon.name = Truck;
+        truckIcon.transform.parent = GameObject.Find("Assets/MenuNavigation/Tractor").transform;
+        truckIcon.transform.localScale = new Vector3(7, 7, 7);
 
-        TrailerNav.transform.localPosition = new Vector3(0, 0, 3.94f);
+        truckIcon.transform.localPosition = new Vector3(0, 0, 3.94f);
         
      
 
-        TrailerNav.transform.localRotation = Quaternion.Euler(90,0,0);
-        Instantiate(chassis.transform, TrailerNav.transform);
-        Instantiate(trk.transform.Find("Wheel Models"), TrailerNav.transform);
+        truckIcon.transform.localRotation = Quaternion.Euler(90,0,0);
+        Instantiate(chassis.transform, truckIcon.transform);
+        Instantiate(trk.transform.Find("Wheel Models"), truckIcon.transform);
 
         // Physics parts are stripped so the icon is only visual. The body's first box collider
         // goes at once, so the next lookup finds its second.
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)").GetComponent<RCC_Chassis>());
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head").GetComponent<ConfigurableJoint>());
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head").GetComponent<Rigidbody>());
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Head/Interior").gameObject);
-        DestroyImmediate(TrailerNav.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
+        Destroy(truckIcon.transform.Find("Chassis(Clone)").GetComponent<RCC_Chassis>());
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Head").GetComponent<ConfigurableJoint>());
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Head").GetComponent<Rigidbody>());
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Head/Interior").gameObject);
+        DestroyImmediate(truckIcon.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Body").GetComponent<BoxCollider>());
 
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Lights").gameObject);
-        Destroy(TrailerNav.transform.Find("Chassis(Clone)/Shadow").gameObject);
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Lights").gameObject);
+        Destroy(truckIcon.transform.Find("Chassis(Clone)/Shadow").gameObject);
         // The icon and all its children, inactive ones included, move to the UI layer.
-        TrailerNav.layer = LayerMask.NameToLayer("UI");
-        foreach (Transform trans in TrailerNav.GetComponentsInChildren<Transform>(true))
+        truckIcon.layer = LayerMask.NameToLayer("UI");
+        foreach (Transform trans in truckIcon.GetComponentsInChildren<Transform>(true))
         {
             trans.gameObject.layer = LayerMask.NameToLayer("UI");
         }

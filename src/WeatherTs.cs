@@ -39,16 +39,16 @@ public class WeatherTs : MonoBehaviour
     Transform wipers;
     Material rainDrops;
 
-    WiperAnim anim;
-    WiperAnim anim1;
-    Animator anmtr1;
-    Animator anmtr2;
+    WiperAnim wiper1Anim;
+    WiperAnim wiper2Anim;
+    Animator wiper1Animator;
+    Animator wiper2Animator;
 
     [HideInInspector]
     public int wiperSpeed;
 
-    bool isWiperSet;
-    bool isWiperSet1;
+    bool isWiperSpeed1Set;
+    bool isWiperSpeed2Set;
 
     [Range(1, 10)]
     public float durationMin = 2;
@@ -79,7 +79,7 @@ public class WeatherTs : MonoBehaviour
         duration = Random.Range(durationMin, durationMax);
         intensity = Random.Range(0.6f, 1f);
 
-        StartCoroutine(Update1());
+        StartCoroutine(UpdateEverySecond());
     }
 
     private void Start()
@@ -97,11 +97,11 @@ public class WeatherTs : MonoBehaviour
 
         rainDrops = wipers.Find("Rain").GetComponent<MeshRenderer>().sharedMaterial;
 
-        anim = wipers.Find("Wiper1").GetComponent<WiperAnim>();
-        anim1 = wipers.Find("Wiper2").GetComponent<WiperAnim>();
+        wiper1Anim = wipers.Find("Wiper1").GetComponent<WiperAnim>();
+        wiper2Anim = wipers.Find("Wiper2").GetComponent<WiperAnim>();
 
-        anmtr1 = wipers.Find("Wiper1").GetComponent<Animator>();
-        anmtr2 = wipers.Find("Wiper2").GetComponent<Animator>();
+        wiper1Animator = wipers.Find("Wiper1").GetComponent<Animator>();
+        wiper2Animator = wipers.Find("Wiper2").GetComponent<Animator>();
     }
 
     bool startRain = false;
@@ -150,7 +150,7 @@ public class WeatherTs : MonoBehaviour
     /// Ticks once a second through shortWait, so timer counts seconds. For example, a timer of 150
     /// gives minutes = 2.5.
     /// </summary>
-    IEnumerator Update1()
+    IEnumerator UpdateEverySecond()
     {
         while (true)
         {
@@ -196,17 +196,17 @@ public class WeatherTs : MonoBehaviour
 
             // wiperSpeed 1 runs the animators and sound pitch at 0.7, and 2 runs them at 1. Each
             // flag makes its speed apply only once per change, and setting one clears the other.
-            if (!isWiperSet)
+            if (!isWiperSpeed1Set)
             {
                 if (wiperSpeed == 1)
                 {
                     wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                     wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                    isWiperSet = true;
-                    isWiperSet1 = false;
+                    isWiperSpeed1Set = true;
+                    isWiperSpeed2Set = false;
 
-                    anmtr1.speed = 0.7f;
-                    anmtr2.speed = 0.7f;
+                    wiper1Animator.speed = 0.7f;
+                    wiper2Animator.speed = 0.7f;
                     GetComponent<AudioSource>().pitch = 0.7f;
 
                     if (!GetComponent<AudioSource>().isPlaying)
@@ -216,17 +216,17 @@ public class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (!isWiperSet1)
+            if (!isWiperSpeed2Set)
             {
                 if (wiperSpeed == 2)
                 {
                     wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                     wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                    isWiperSet1 = true;
-                    isWiperSet = false;
+                    isWiperSpeed2Set = true;
+                    isWiperSpeed1Set = false;
 
-                    anmtr1.speed = 1;
-                    anmtr2.speed = 1;
+                    wiper1Animator.speed = 1;
+                    wiper2Animator.speed = 1;
                     GetComponent<AudioSource>().pitch = 1;
 
                     if (!GetComponent<AudioSource>().isPlaying)
@@ -236,15 +236,15 @@ public class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (isWiperSet || isWiperSet1)
+            if (isWiperSpeed1Set || isWiperSpeed2Set)
             {
                 if (wiperSpeed == 0)
                 {
-                    isWiperSet = false;
-                    isWiperSet1 = false;
+                    isWiperSpeed1Set = false;
+                    isWiperSpeed2Set = false;
 
-                    anim1.off();
-                    anim.off();
+                    wiper2Anim.off();
+                    wiper1Anim.off();
 
                     GetComponent<AudioSource>().Stop();
                 }

@@ -45,24 +45,24 @@ public class WelcomeInit : MonoBehaviour
                 child.gameObject.GetComponent<Animator>().runtimeAnimatorController = spin;
             }
         }
-        string trailer = Prefs.Job.Name;
+        string trailerName = Prefs.Job.Name;
         // An empty job name falls back to the Container trailer, so a trailer is always shown.
-        GameObject trailerr = Instantiate(Resources.Load<GameObject>("Trailer/" + (trailer == "" ? "Container" : trailer)), GameObject.Find("Bg").transform);//实例化车辆
-        Destroy(trailerr.transform.Find("Wheel Colliders").gameObject);//销毁物理挂件
-        trailerr.GetComponent<Rigidbody>().isKinematic = true;//初始化物理引擎
-        Destroy(trailerr.GetComponent<RCC_TruckTrailer>());//销毁车辆控制器
-        Destroy(trailerr.GetComponent<ConfigurableJoint>());//销毁车辆连杆物理引擎
-        Destroy(trailerr.GetComponent<Rigidbody>());//销毁车辆物理引擎
+        GameObject trailer = Instantiate(Resources.Load<GameObject>("Trailer/" + (trailerName == "" ? "Container" : trailerName)), GameObject.Find("Bg").transform);//实例化车辆
+        Destroy(trailer.transform.Find("Wheel Colliders").gameObject);//销毁物理挂件
+        trailer.GetComponent<Rigidbody>().isKinematic = true;//初始化物理引擎
+        Destroy(trailer.GetComponent<RCC_TruckTrailer>());//销毁车辆控制器
+        Destroy(trailer.GetComponent<ConfigurableJoint>());//销毁车辆连杆物理引擎
+        Destroy(trailer.GetComponent<Rigidbody>());//销毁车辆物理引擎
         Vector3 truckPos = truck.transform.Find("Static/ConnectPoint").transform.position;
-        Vector3 applyPos = trailerr.transform.Find("Static/ConnectPoint").localPosition;
+        Vector3 applyPos = trailer.transform.Find("Static/ConnectPoint").localPosition;
         // The trailer's own connect-point offset is turned by its yaw minus 180 and added to the
         // truck's connect point. At a trailer yaw of 180 the turn is zero, giving truckPos + (0,
         // |y|, z).
-        trailerr.transform.position = truckPos + (Quaternion.Euler(0f, trailerr.transform.eulerAngles.y - 180,0f) * new Vector3(0f, Mathf.Abs(applyPos.y), applyPos.z));
+        trailer.transform.position = truckPos + (Quaternion.Euler(0f, trailer.transform.eulerAngles.y - 180,0f) * new Vector3(0f, Mathf.Abs(applyPos.y), applyPos.z));
         // Only z survives from the placement above; x and y are reset to 0 in the parent's space.
-        trailerr.transform.localPosition = new Vector3(0, 0, trailerr.transform.localPosition.z);
+        trailer.transform.localPosition = new Vector3(0, 0, trailer.transform.localPosition.z);
         //载具动画控制器连接
-        foreach (Transform child in trailerr.transform.Find("Wheel Models"))
+        foreach (Transform child in trailer.transform.Find("Wheel Models"))
         {
             // Only the trailer wheel models named LF, LM and LR spin.
             if (child.name == "LF" || child.name == "LM" || child.name == "LR")

@@ -48,7 +48,7 @@ public class DeliveryTests : HostTest
 		Do("enter " + Bremen, "enter " + Bremen);
 		Assert.True(Shown("UI/Autopark/Bg/Button") && !Shown("UI/Autopark/Bg/Slider"));
 		Do("tap UI/Autopark/Bg/Button");
-		Assert.Equal(1, Prefs.CompetedJobs);
+		Assert.Equal(1, Prefs.CompletedJobs);
 	}
 
 	[Fact]
@@ -90,7 +90,7 @@ public class DeliveryTests : HostTest
 		int km = int.Parse(Text(Done + "Top/Dist/Text").Replace(" KM", ""));
 		Assert.InRange(km, 380, 399);
 		Assert.Equal(money + 5400, Prefs.Money);
-		Assert.Equal(new[] { 2, 700, 1, km }, new[] { Prefs.Level, Prefs.Xp, Prefs.CompetedJobs, Prefs.DistanceDriven });
+		Assert.Equal(new[] { 2, 700, 1, km }, new[] { Prefs.Level, Prefs.Xp, Prefs.CompletedJobs, Prefs.DistanceDriven });
 		Assert.Equal(5400, Prefs.MoneyEarnt);
 		Assert.Equal("等级 1", Text(Done + "Top/Lvl"));
 

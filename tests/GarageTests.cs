@@ -112,7 +112,7 @@ public class GarageTests : HostTest
 	{
 		Prefs.SetTruckBought("Daf");
 		Prefs.SetTruckBought("Refrigerated");
-		Prefs.CompetedJobs = 3;
+		Prefs.CompletedJobs = 3;
 		Prefs.MoneyEarnt = 12000;
 		Prefs.MoneySpent = 54000;
 		Prefs.DistanceDriven = 1234;
