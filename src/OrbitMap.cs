@@ -67,7 +67,7 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 // With one touch, panning happens only while it moves. With two, both moving
                 // pinch-zooms, and only one moving pans with that touch.
                 Touch touchZero = new Touch();
-                bool haveTouchOne = false;
+                bool isPanning = false;
 
 
                 if (Input.touchCount == 1)
@@ -75,39 +75,39 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     touchZero = Input.GetTouch(0);
                     if (touchZero.phase == TouchPhase.Moved)
                     {
-                        haveTouchOne = true;
+                        isPanning = true;
                     }
                 }
 				else if (Input.touchCount == 2)
 				{
 					// Store both touches.
 					touchZero = Input.GetTouch(0);
-					bool haveTouchZero = false;
+					bool touchZeroMoved = false;
 					bool touchOneMoved = false;
 
 					if(touchZero.phase == TouchPhase.Moved)
 					{
-						haveTouchOne = true;
-						haveTouchZero = true;
+						isPanning = true;
+						touchZeroMoved = true;
 
 					}
 
 					Touch touchOne = Input.GetTouch(1);
 					if (touchOne.phase == TouchPhase.Moved)
 					{
-						if(!haveTouchZero)
+						if(!touchZeroMoved)
                         {
 							touchZero = touchOne;
-							haveTouchOne = true;
+							isPanning = true;
                         }
 
 						touchOneMoved = true;
 
 					}
 
-					if (haveTouchZero && touchOneMoved)
+					if (touchZeroMoved && touchOneMoved)
 					{
-                        haveTouchOne = false;
+                        isPanning = false;
 						Vector2 oldTouchPositionZero = touchZero.position - touchZero.deltaPosition;
 						Vector2 oldTouchPositionOne = touchOne.position - touchOne.deltaPosition;
 
@@ -122,7 +122,7 @@ public class OrbitMap : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 				}
 
 
-                if (haveTouchOne) {
+                if (isPanning) {
                     m_orbitX -= touchZero.deltaPosition.x * (horizontalSpeed*0.1f);
                     m_orbitY -= touchZero.deltaPosition.y * (verticalSpeed * 0.1f);
                 }

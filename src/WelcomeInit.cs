@@ -179,13 +179,13 @@ public class WelcomeInit : MonoBehaviour
             }
             GameObject temp = (Resources.Load("Truck/Upgrade/Middle/" + item, typeof(GameObject))) as GameObject;
             temp = Instantiate(temp, truck.transform.Find("Chassis/Upgrade/Middle").transform) as GameObject;
-            foreach (Custom.UpgradePos item2 in Custom.MiddleItemsPos)
+            foreach (Custom.UpgradePos upgradePos in Custom.MiddleItemsPos)
             {
-                if (item2.truck == cName && item == item2.item)
+                if (upgradePos.truck == cName && item == upgradePos.item)
                 {
-                    temp.transform.localPosition = item2.pos;
-                    temp.transform.localRotation = Quaternion.Euler(item2.rot);
-                    temp.transform.localScale = item2.scale;
+                    temp.transform.localPosition = upgradePos.pos;
+                    temp.transform.localRotation = Quaternion.Euler(upgradePos.rot);
+                    temp.transform.localScale = upgradePos.scale;
                     break;
                 }
             }
@@ -206,13 +206,13 @@ public class WelcomeInit : MonoBehaviour
                 Destroy(child.gameObject);
             GameObject temp = (Resources.Load("Truck/Upgrade/Bottom/" + item, typeof(GameObject))) as GameObject;
             temp = Instantiate(temp, truck.transform.Find("Chassis/Upgrade/Bottom").transform) as GameObject;
-            foreach (Custom.UpgradePos item2 in Custom.BottomItemsPos)
+            foreach (Custom.UpgradePos upgradePos in Custom.BottomItemsPos)
             {
-                if (item2.truck == cName && item == item2.item)
+                if (upgradePos.truck == cName && item == upgradePos.item)
                 {
-                    temp.transform.localPosition = item2.pos;
-                    temp.transform.localRotation = Quaternion.Euler(item2.rot);
-                    temp.transform.localScale = item2.scale;
+                    temp.transform.localPosition = upgradePos.pos;
+                    temp.transform.localRotation = Quaternion.Euler(upgradePos.rot);
+                    temp.transform.localScale = upgradePos.scale;
                     break;
                 }
             }
@@ -233,13 +233,13 @@ public class WelcomeInit : MonoBehaviour
                 Destroy(child.gameObject);
             GameObject temp = (Resources.Load("Truck/Upgrade/Top/" + item, typeof(GameObject))) as GameObject;
             temp = Instantiate(temp, truck.transform.Find("Chassis/Head/Upgrade/Top").transform) as GameObject;
-            foreach (Custom.UpgradePos item2 in Custom.TopItemsPos)
+            foreach (Custom.UpgradePos upgradePos in Custom.TopItemsPos)
             {
-                if (item2.truck == cName && item == item2.item)
+                if (upgradePos.truck == cName && item == upgradePos.item)
                 {
-                    temp.transform.localPosition = item2.pos;
-                    temp.transform.localRotation = Quaternion.Euler(item2.rot);
-                    temp.transform.localScale = item2.scale;
+                    temp.transform.localPosition = upgradePos.pos;
+                    temp.transform.localRotation = Quaternion.Euler(upgradePos.rot);
+                    temp.transform.localScale = upgradePos.scale;
                     break;
                 }
             }
