@@ -143,11 +143,11 @@ namespace UnityEngine
             if (enter) touching.Add(new[] { a, b });
         }
 
-        /// <summary>OnCollisionEnter to both sides, each with a Collision naming the other collider.</summary>
+        /// <summary>OnCollisionEnter to both sides, each with a Collision at that relative velocity.</summary>
         public static void Collide(Collider a, Collider b, Vector3 relativeVelocity)
         {
-            SendToSide(a, "OnCollisionEnter", new Collision { relativeVelocity = relativeVelocity, collider = b });
-            SendToSide(b, "OnCollisionEnter", new Collision { relativeVelocity = relativeVelocity, collider = a });
+            SendToSide(a, "OnCollisionEnter", new Collision { relativeVelocity = relativeVelocity });
+            SendToSide(b, "OnCollisionEnter", new Collision { relativeVelocity = relativeVelocity });
         }
 
         /// <summary>Names one of the project's own layers for LayerMask.NameToLayer.</summary>

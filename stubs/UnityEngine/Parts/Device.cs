@@ -55,12 +55,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Axes, mouse buttons and touches as the host sets them; none by default.
+    /// Axes and touches as the host sets them; none by default. No mouse button is ever down.
     /// </summary>
     public static class Input
     {
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        private static readonly bool[] mouseButtons = new bool[3];
 
         /// <summary>The touches on the screen this frame, in order; the host fills it.</summary>
         public static readonly List<Touch> touches = new List<Touch>();
@@ -71,7 +70,7 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out value) ? value : 0;
         }
 
-        public static bool GetMouseButton(int button) { return mouseButtons[button]; }
+        public static bool GetMouseButton(int button) { return false; }
 
         public static int touchCount { get { return touches.Count; } }
 
@@ -79,13 +78,10 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
-        public static void SetMouseButton(int button, bool down) { mouseButtons[button] = down; }
-
-        /// <summary>No axes, buttons or touches (EngineLoop.Reset).</summary>
+        /// <summary>No axes or touches (EngineLoop.Reset).</summary>
         public static void Reset()
         {
             axes.Clear();
-            System.Array.Clear(mouseButtons, 0, mouseButtons.Length);
             touches.Clear();
         }
     }
